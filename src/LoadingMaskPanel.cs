@@ -1,0 +1,54 @@
+using UnityEngine;
+using Broadcast;
+
+/// <summary>
+/// Waiting overlay that closes itself when a billing result or a REQUEST_FINISH broadcast arrives,
+/// or after a timeout.
+/// </summary>
+public class LoadingMaskPanel : BaseWin
+{
+    float currentShowTime;
+    public void Show(string which = "1")
+    {
+        // "which" names the child to show, with "1" as the default.
+        transform.SetChildActive(which);
+    }
+
+    public override void AddListener()
+    {
+        base.AddListener();
+        PGIAPManager.OnBillingFinished += new EventResultWithPayItemResult(OnBillingFinished);
+        BroadcastMsg.Instance.AddListener(MSG_HUD.REQUEST_FINISH.ToString(), OnRequestFinished);
+    }
+
+    public override void RemoveListener()
+    {
+        base.RemoveListener();
+        PGIAPManager.OnBillingFinished -= new EventResultWithPayItemResult(OnBillingFinished);
+        BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REQUEST_FINISH.ToString(), OnRequestFinished);
+    }
+
+    private void OnBillingFinished(BuyData payItem, bool success, string failCode)
+    {
+        Debug.Log(name + ">>>> OnBillingFinished");
+        CloseOwn();
+    }
+
+    private void OnRequestFinished()
+    {
+        Debug.Log(name + ">>>> OnRequestFinished");
+        CloseOwn();
+    }
+
+    private void Update()
+    {
+        currentShowTime += RealTime.deltaTime;
+        // The timeout is 6000 seconds of real time, not 6. The counter is never reset when the
+        // overlay is shown again.
+        if (currentShowTime > 6000.0f)
+        {
+            currentShowTime = 0;
+            CloseOwn();
+        }
+    }
+}
