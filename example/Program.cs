@@ -1,0 +1,7 @@
+using System;
+
+public static class Program {
+	public static void Main () {
+		Console.WriteLine ("example: not written yet");
+	}
+}

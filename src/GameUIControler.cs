@@ -1,0 +1,4 @@
+public static class GameUIControler {
+	public static void SetTitle (string title) {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RankItem : MonoBehaviour {
+	public void InitData (RankBean bean) {
+	}
+}

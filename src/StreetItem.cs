@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StreetItem : MonoBehaviour {
+	public void Init (int baseLevelId) {
+	}
+}

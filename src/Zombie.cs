@@ -1,0 +1,6 @@
+using ZombieWar;
+
+public class Zombie : Character {
+	public int defenceType;
+	public ZombieAttackMode attackMode;
+}

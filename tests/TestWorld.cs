@@ -1,0 +1,63 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test from a new run of the game: a fresh engine, no saved data, and the game's
+/// singletons and static state forgotten.
+/// </summary>
+public abstract class TestWorld : IDisposable {
+	protected TestWorld () {
+		Engine.Reset ();
+		ResetStatics (typeof(GameRunningData).Assembly);
+		ResetStatics (typeof(CollectInfoManager).Assembly);
+	}
+
+	public virtual void Dispose () {
+		Engine.Reset ();
+	}
+
+	static void ResetStatics (Assembly assembly) {
+		foreach (Type type in assembly.GetTypes ()) {
+			if (type.Namespace != null && type.Namespace.StartsWith ("UnityEngine") || type.ContainsGenericParameters)
+				continue;
+			foreach (FieldInfo f in type.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (f.IsLiteral || f.IsInitOnly)
+					continue;
+				object value = f.GetValue (null);
+				if (f.Name == "_instance" || typeof(Delegate).IsAssignableFrom (f.FieldType))
+					f.SetValue (null, null);
+				else if (value is IDictionary)
+					((IDictionary)value).Clear ();
+				else if (value is IList && !((IList)value).IsFixedSize)
+					((IList)value).Clear ();
+				else if (f.FieldType.IsValueType)
+					f.SetValue (null, Activator.CreateInstance (f.FieldType));
+			}
+		}
+	}
+
+	/// <summary>Runs frames of 1/30 s for that many seconds of real time.</summary>
+	protected static void Run (float seconds) {
+		Engine.Run (seconds);
+	}
+
+	/// <summary>A scene object with a component of type T.</summary>
+	protected static T Make<T> (string name, Transform parent = null) where T : Component {
+		GameObject go = new GameObject (name);
+		if (parent != null)
+			go.transform.SetParent (parent, false);
+		return go.AddComponent<T> ();
+	}
+
+	/// <summary>A child object, with a UILabel when label is set.</summary>
+	protected static Transform Child (Transform parent, string name) {
+		GameObject go = new GameObject (name);
+		go.transform.SetParent (parent, false);
+		return go.transform;
+	}
+}
