@@ -10,10 +10,35 @@ public class BattleStatsPanelController : BaseWin {
 	public BattleStatsPanelLose losePanel;
 	public GameObject touchButton;
 
+	/// <summary>
+	/// In Unity the panel's drop-down animation calls PanelDownFinish (and the lose panel's
+	/// PanelScoreIconsDown) by events; here they follow Show at once.
+	/// </summary>
 	public void Show (bool win, bool[] stars) {
+		QuestObjective_Gold gold = BattleScene.Instance.quest.objectives as QuestObjective_Gold;
+		touchButton.SetActive (false);
+		winPanel.gameObject.SetActive (gold == null && win);
+		goldPanel.gameObject.SetActive (gold != null);
+		losePanel.gameObject.SetActive (gold == null && !win);
+		if (gold != null) {
+			goldPanel.Show (gold.bossLifeStage - 1);
+			goldPanel.PanelDownFinish ();
+		} else if (win) {
+			winPanel.Show (stars);
+			winPanel.PanelDownFinish ();
+		} else {
+			losePanel.Show ();
+			losePanel.PanelScoreIconsDown ();
+		}
 	}
 
 	/// <summary>Lets the player continue.</summary>
 	public void ShowTouch () {
+		touchButton.SetActive (true);
+	}
+
+	/// <summary>The touch button: back to the level map, as the lose panel's return button does.</summary>
+	public void OnTouch () {
+		losePanel.ReturnLevel ();
 	}
 }

@@ -61,10 +61,9 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		scoreIcons.SetChildActive(string.Empty);
 		coinLabel.text = "0";
 		expLabel.text = "0";
+		mPreUpgradeExp = DataManager.PlayerUpgrades.GetObject (mPrePlayerLevel >= 60 ? 59 : mPrePlayerLevel).Experience;
 		playerExp.text = string.Format(GlobalText.LevelText, mPrePlayerExp, mPreUpgradeExp);
 		playerLevel.text = mPrePlayerLevel.ToString();
-		// mPreUpgradeExp is set only in Show, so on the first enable it is still 0 and this
-		// divides by zero.
 		playerExpBar.value = (float)mPrePlayerExp / mPreUpgradeExp;
 
 	}

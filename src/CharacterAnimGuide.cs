@@ -5,5 +5,6 @@ using UnityEngine;
 /// </summary>
 public class CharacterAnimGuide : MonoBehaviour {
 	public void Init (Character character, string state, string trigger) {
+		character.GetComponentInChildren<Animator> ().Play (state);
 	}
 }

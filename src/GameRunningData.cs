@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using LitJson;
 using UnityEngine;
 
@@ -47,6 +48,9 @@ public class GameRunningData {
 		}
 	}
 
+	/// <summary>The saved fields: LitJson on the whole object would also follow the static Instance.</summary>
+	static readonly FieldInfo[] Fields = typeof(GameRunningData).GetFields (BindingFlags.Public | BindingFlags.Instance);
+
 	static GameRunningData LoadInstance () {
 		string json = PlayerPrefs.GetString (Pref_Key.GameRunningData.ToString (), string.Empty);
 		if (string.IsNullOrEmpty (json))
@@ -65,7 +69,10 @@ public class GameRunningData {
 	}
 
 	public static void Save () {
-		PlayerPrefs.SetString (Pref_Key.GameRunningData.ToString (), JsonMapper.ToJson (Instance));
+		Dictionary<string, object> values = new Dictionary<string, object> ();
+		foreach (FieldInfo f in Fields)
+			values [f.Name] = f.GetValue (Instance);
+		PlayerPrefs.SetString (Pref_Key.GameRunningData.ToString (), JsonMapper.ToJson (values));
 		PlayerPrefs.Save ();
 	}
 

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// A guide prefab shown in the street until the guide step guideFinishId shows.
+/// </summary>
 public class GuideStreetControler : MonoBehaviour {
 	public int guideFinishId;
 
@@ -8,5 +11,6 @@ public class GuideStreetControler : MonoBehaviour {
 	}
 
 	public void Guide_Disable () {
+		gameObject.SetActive (false);
 	}
 }

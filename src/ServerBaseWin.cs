@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
+
 /// <summary>
 /// A window that talks to the game server: the player must have an account first.
 /// </summary>
@@ -7,7 +11,21 @@ public class ServerBaseWin : BaseWin {
 		InitUserData ();
 	}
 
+	/// <summary>True once the player has an account; else registers them under a random name from PlayerNames (first + second).</summary>
 	public virtual bool InitUserData () {
+		if (!string.IsNullOrEmpty (UserAccount.Instance.UID))
+			return true;
+		List<string>[] names = { new List<string> (), new List<string> () };
+		foreach (PlayerNameData n in DataManager.PlayerNames.Objects)
+			names [n.Type - 1].Add (n.Name);
+		string name = names [0] [Random.Range (0, names [0].Count)] + names [1] [Random.Range (0, names [1].Count)];
+		ServerLogic.Instance.Regist (name, delegate (string json) {
+			UserAccount.Instance.UID = (string)JsonMapper.ToObject (json) ["uid"];
+			UserAccount.Instance.UName = name;
+			UserAccount.Instance.Save ();
+			RegistSuccess ();
+		}, delegate {
+		});
 		return false;
 	}
 

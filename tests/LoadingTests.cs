@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LoadingTests : TestWorld {
+	/// <summary>Registers the window prefab, sets up a battle of level 2 with the shipped data and opens the window.</summary>
+	Loading Open () {
+		GameObject go = new GameObject ("PanelLoading");
+		go.SetActive (false);
+		go.AddComponent<UIPanel> ();
+		HudBase hud = go.AddComponent<HudBase> ();
+		hud.Root = Child (go.transform, "Root").gameObject;
+		Loading loading = Make<Loading> ("Loading", hud.Root.transform);
+		loading.loadingAnimLable = Make<UILabel> ("Tips", loading.transform);
+		loading._uislider = Make<UISlider> ("Slider", loading.transform);
+		loading.loadingPic = Child (loading.transform, "Pic");
+		for (int i = 0; i < 3; i++)
+			Child (loading.loadingPic, "Pic" + i);
+		Engine.RegisterPrefab ("Hud/PanelLoading", go);
+		GameObject loot = new GameObject ("Weapon2004");
+		loot.AddComponent<Loot_Weapon> ().weaponId = 2004;
+		Engine.RegisterPrefab ("Prefab/Loot/Weapon2004", loot);
+		GameRunningData data = GameRunningData.Instance;
+		data.LevelId = 2;
+		data.CurrLevel = 2;
+		GameRunningData.SaveData (Pref_Key.Player_Level.ToString (), 5);
+		data.BattleHero = Hero (1001, 0, 2001, 2002);
+		data.BattleAllPartners.AddRange (new[] { data.BattleHero, Hero (1002, 1, 2003), Hero (1003, -1) });
+		return (Loading)HudManager.Instance.OpenHud (HudType.PanelLoading, false).BaseWin;
+	}
+
+	static BattleHeroData Hero (int id, int equipIndex, params int[] weapons) {
+		return new BattleHeroData { HeroId = id, EquipIndex = equipIndex, Weapons = weapons.Select (w => new BattleWeapon { WeaponId = w }).ToList () };
+	}
+
+	static string Names (IEnumerable<string> names) {
+		return string.Join (" ", names.OrderBy (n => n, StringComparer.Ordinal));
+	}
+
+	[Theory]
+	[InlineData (SceneName.Level, "DianTiCeng")]
+	[InlineData (SceneName.Battle, "HudMask")]
+	public void LoadingFillsTheBarActivatesTheSceneAndClearsThePool (SceneName scene, string kept) {
+		Loading loading = Open ();
+		loading.ApplicationLoadLevel (scene);
+		Run (4.5f);
+		Assert.Equal (1, loading._uislider.value);
+		Assert.Equal (scene.ToString (), Engine.ActiveScene);
+		Assert.Empty (PoolManager.Instance.destroyPrefab);
+		Assert.Equal (kept, Names (PoolManager.Instance.dontDestroyPrefab.Select (p => p.name)));
+		Assert.False (AudioManager.MuteFlag);
+	}
+
+	[Fact]
+	public void BattlePreloadsEachPathOnce () {
+		Engine.StallSceneLoads = true;
+		Open ().ApplicationLoadLevel (SceneName.Battle);
+		Run (3);
+		Console.WriteLine ("NAMES[" + Names (PoolManager.Instance.destroyPrefab.Select (p => p.name)) + "]");
+		Assert.Equal ("HudMask", Names (PoolManager.Instance.dontDestroyPrefab.Select (p => p.name)));
+		Assert.Equal ("Sound/Zombie/BossAttack Sound/Zombie/BossDie Sound/Zombie/Chase Sound/Zombie/Hurt", Names (AudioManager.AudioClipPool.Keys));
+	}
+
+	[Fact]
+	public void StalledSceneLoadGivesUpAfterFiveSecondsAndStillFillsTheBar () {
+		Engine.StallSceneLoads = true;
+		Loading loading = Open ();
+		loading.ApplicationLoadLevel (SceneName.Level);
+		Run (4.9f);
+		Assert.Equal (0.04f, loading._uislider.value);
+		Run (3.5f);
+		Assert.Equal (1, loading._uislider.value);
+		Assert.Empty (PoolManager.Instance.destroyPrefab);
+		Assert.Null (Engine.ActiveScene);
+		Engine.StallSceneLoads = false;
+		Run (0.4f);
+		Assert.Equal ("Level", Engine.ActiveScene);
+	}
+
+	[Fact]
+	public void EveryTenSecondsTheTipChangesAndTheTimeScaleReturnsToOne () {
+		Loading loading = Open ();
+		TimeManager.SetTimeScale (0);
+		Run (9.9f);
+		Assert.Equal ("", loading.loadingAnimLable.text);
+		Assert.Equal (0, Time.timeScale);
+		Run (0.2f);
+		Assert.StartsWith ("TIPS:", loading.loadingAnimLable.text);
+		Assert.Equal (1, Time.timeScale);
+	}
+}
