@@ -38,7 +38,7 @@ public class Hero : Character {
 	}
 
 	/// <summary>
-	/// Takes the battle hero's weapons, full of ammo, and equips the first.
+	/// Takes the battle hero's weapons, full of ammo, and equips the first, if it has one.
 	/// </summary>
 	public void Equip (BattleHeroData battleHero) {
 		weapons = new BattleWeapon[3];
@@ -47,7 +47,8 @@ public class Hero : Character {
 			weapons [i] = new BattleWeapon { WeaponId = id, Ammo = DataManager.GetBaseWeaponData (id).AmmoCapacity, AmmoBox = battleHero.Weapons [i].AmmoBox };
 		}
 		weaponIndex = 0;
-		UpdateWeapon (null);
+		if (weapons [0] != null)
+			UpdateWeapon (null);
 	}
 
 	/// <summary>Starts a state: attacks and rolls have their own state objects; the dao skill is state 2020.</summary>
