@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 public class LoadingTests : TestWorld {
-	/// <summary>Registers the window prefab, sets up a battle of level 2 with the shipped data and opens the window.</summary>
-	Loading Open () {
+	/// <summary>Registers the window prefab, sets up a battle of that level and opens the window.</summary>
+	Loading Open (int level = 1) {
 		GameObject go = new GameObject ("PanelLoading");
 		go.SetActive (false);
 		go.AddComponent<UIPanel> ();
@@ -23,11 +23,12 @@ public class LoadingTests : TestWorld {
 		loot.AddComponent<Loot_Weapon> ().weaponId = 2004;
 		Engine.RegisterPrefab ("Prefab/Loot/Weapon2004", loot);
 		GameRunningData data = GameRunningData.Instance;
-		data.LevelId = 2;
+		data.LevelId = level;
+		// Level 2 reached, hero level 5: the Preloads rows Boom (level 3) and Rage (hero level 9) stay locked.
 		data.CurrLevel = 2;
 		GameRunningData.SaveData (Pref_Key.Player_Level.ToString (), 5);
 		data.BattleHero = Hero (1001, 0, 2001, 2002);
-		data.BattleAllPartners.AddRange (new[] { data.BattleHero, Hero (1002, 1, 2003), Hero (1003, -1) });
+		data.BattleAllPartners.AddRange (new[] { data.BattleHero, Hero (1004, 1, 2003), Hero (1003, -1) });
 		return (Loading)HudManager.Instance.OpenHud (HudType.PanelLoading, false).BaseWin;
 	}
 
@@ -53,14 +54,18 @@ public class LoadingTests : TestWorld {
 		Assert.False (AudioManager.MuteFlag);
 	}
 
-	[Fact]
-	public void BattlePreloadsEachPathOnce () {
+	// Level 0: a zombie without chase sound, guide characters. Level 1: bullet, state 14, portal street, loot weapon, guide copy button.
+	[Theory]
+	[InlineData (0, "3003 3001 1002", "Attack Die")]
+	[InlineData (1, "3002 3002 3001 Portal3004 Gate Weapon2004 WeaponLight 2004 StreetArrow", "Chase BossAttack BossDie Hurt")]
+	public void BattlePreloadsItsPathsOnce (int level, string spawned, string sounds) {
 		Engine.StallSceneLoads = true;
-		Open ().ApplicationLoadLevel (SceneName.Battle);
+		Open (level).ApplicationLoadLevel (SceneName.Battle);
 		Run (3);
-		Console.WriteLine ("NAMES[" + Names (PoolManager.Instance.destroyPrefab.Select (p => p.name)) + "]");
+		string common = "Blood Skill 1001 1001 2001 2001 2001 2001 2002 2002 2002 2002 2002 1004 1004 2003 2003 2003 Car Fence ZombieAppear PanelGuide ";
+		Assert.Equal (Names ((common + spawned).Split (' ')), Names (PoolManager.Instance.destroyPrefab.Select (p => p.name)));
 		Assert.Equal ("HudMask", Names (PoolManager.Instance.dontDestroyPrefab.Select (p => p.name)));
-		Assert.Equal ("Sound/Zombie/BossAttack Sound/Zombie/BossDie Sound/Zombie/Chase Sound/Zombie/Hurt", Names (AudioManager.AudioClipPool.Keys));
+		Assert.Equal (Names (sounds.Split (' ').Select (n => "Sound/Zombie/" + n)), Names (AudioManager.AudioClipPool.Keys));
 	}
 
 	[Fact]
