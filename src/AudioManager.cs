@@ -20,11 +20,8 @@ public class AudioManager {
 	/// <summary>While set, no sound effect plays.</summary>
 	public static bool MuteFlag;
 	public static Dictionary<string, AudioClip> AudioClipPool = new Dictionary<string, AudioClip> ();
-	/// <summary>The last sound effect played.</summary>
-	public static string lastSoundPath;
 
 	public string currMusicPath;
-	public float musicVolume;
 	public bool musicPaused;
 
 	public static AudioManager Instance {
@@ -39,7 +36,6 @@ public class AudioManager {
 		if (string.IsNullOrEmpty (path) || MuteFlag)
 			return;
 		InitSound (path);
-		lastSoundPath = path;
 	}
 
 	public static void InitSound (string path) {
@@ -49,7 +45,6 @@ public class AudioManager {
 
 	public void PlayMusic (string path, float volume) {
 		currMusicPath = path;
-		musicVolume = volume;
 		musicPaused = false;
 	}
 

@@ -1,8 +1,5 @@
 /// <summary>
-/// The pause window; its resume button calls BattleUIController.TogglePause.
+/// The pause window.
 /// </summary>
 public class BattlePausePanelController : BaseWin {
-	public void Resume () {
-		BattleUIController.Instance.TogglePause ();
-	}
 }

@@ -58,9 +58,6 @@ public static class EntranceTraningType {
 
 public static class GlobalEnum {
 	public static class LevelType {
-		public const int NORMAL = 1;
-		public const int GOLD = 2;
-		public const int HARD = 3;
 		public const int NB_STREET = 4;
 	}
 

@@ -54,7 +54,7 @@ public abstract class TestWorld : IDisposable {
 		return go.AddComponent<T> ();
 	}
 
-	/// <summary>A child object, with a UILabel when label is set.</summary>
+	/// <summary>An empty child object.</summary>
 	protected static Transform Child (Transform parent, string name) {
 		GameObject go = new GameObject (name);
 		go.transform.SetParent (parent, false);
