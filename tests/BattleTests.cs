@@ -8,28 +8,17 @@ public class BattleTests : TestWorld {
 		GameRunningData.Instance.LevelId = level;
 		foreach (int id in weapons)
 			GameRunningData.Instance.BattleHero.Weapons.Add (new BattleWeapon { WeaponId = id });
-		T Win<T> (HudType type) where T : BaseWin {
-			GameObject go = new GameObject (type.ToString ());
-			Engine.RegisterPrefab ("Hud/" + type, go);
-			go.AddComponent<UIPanel> ();
-			HudBase hud = go.AddComponent<HudBase> ();
-			hud.Root = Child (go.transform, "Root").gameObject;
-			return hud.Root.AddComponent<T> ();
-		}
-		GameObject mask = new GameObject ("HudMask");
-		Engine.RegisterPrefab (PoolManager.HudMaskFilePath, mask);
-		mask.AddComponent<UI2DSprite> ();
-		mask.AddComponent<UIEventTrigger> ();
-		Win<BattlePausePanelController> (HudType.PausePanel);
-		Win<GuideUIControler> (HudType.PanelGuide);
-		SimpleDialog dialog = Win<SimpleDialog> (HudType.PanelSimpleDialog);
+		RegisterMask ();
+		Window<BattlePausePanelController> (HudType.PausePanel);
+		Window<GuideUIControler> (HudType.PanelGuide);
+		SimpleDialog dialog = Window<SimpleDialog> (HudType.PanelSimpleDialog);
 		dialog.Mask = Child (dialog.transform, "Mask").gameObject;
 		dialog.bg = Child (dialog.transform, "Bg");
 		dialog.OtherTransform = Child (dialog.transform, "Other");
 		GameObject item = new GameObject ("Fighting");
 		Engine.RegisterPrefab ("Hud/SimpleDialogItem/Fighting", item);
 		Make<UILabel> ("Text", Child (item.transform, "Fighting"));
-		BattleStatsPanelController stats = Win<BattleStatsPanelController> (HudType.PanelBattleStats);
+		BattleStatsPanelController stats = Window<BattleStatsPanelController> (HudType.PanelBattleStats);
 		stats.touchButton = Child (stats.transform, "Touch").gameObject;
 		T Off<T> () where T : Component {
 			T panel = Make<T> ("Panel", stats.transform);

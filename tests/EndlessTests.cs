@@ -8,17 +8,7 @@ public class EndlessTests : TestWorld {
 
 	/// <summary>Registers the window prefabs, starts the season with `others` players P1.. scoring 100 apart and, when registered, gives the player account "Me".</summary>
 	static void World (int others, bool registered = false) {
-		T Window<T> (string type) where T : BaseWin {
-			GameObject go = new GameObject (type);
-			go.SetActive (false);
-			go.AddComponent<UIPanel> ();
-			HudBase hud = go.AddComponent<HudBase> ();
-			T win = Make<T> ("Root", go.transform);
-			hud.Root = win.gameObject;
-			Engine.RegisterPrefab ("Hud/" + type, go);
-			return win;
-		}
-		EndlessUIControler e = Window<EndlessUIControler> ("PanelEndLess");
+		EndlessUIControler e = Window<EndlessUIControler> (HudType.PanelEndLess);
 		Transform t = e.transform;
 		e.RankGridparent = Child (Make<UIPanel> ("List", t).transform, "Grid");
 		e.m_MyRank = Make<UILabel> ("Rank", t);
@@ -30,16 +20,13 @@ public class EndlessTests : TestWorld {
 		e.gloryPrompt = Child (t, "Glory").gameObject;
 		e.mStreetItem = Make<StreetItem> ("Street", t);
 		e.mStreetItem.nameLabel = Make<UILabel> ("Name", e.mStreetItem.transform);
-		Window<DialogUIControl> ("PanelDialog").contentLabel = Make<UILabel> ("Text", null);
+		Window<DialogUIControl> (HudType.PanelDialog).contentLabel = Make<UILabel> ("Text", null);
 		RankItem item = Make<RankItem> ("RankItem");
 		item.rankLabel = Make<UILabel> ("Rank", item.transform);
 		item.nameLabel = Make<UILabel> ("Name", item.transform);
 		item.scoreLabel = Make<UILabel> ("Score", item.transform);
 		Engine.RegisterPrefab (PoolManager.RankItemFilePath, item.gameObject);
-		GameObject mask = new GameObject ("HudMask");
-		mask.AddComponent<UI2DSprite> ();
-		mask.AddComponent<UIEventTrigger> ();
-		Engine.RegisterPrefab (PoolManager.HudMaskFilePath, mask);
+		RegisterMask ();
 		GameServer.SeasonEnd = SeasonEnd;
 		string answer;
 		for (int i = 1; i <= others; i++) {

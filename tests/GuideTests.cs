@@ -28,10 +28,7 @@ public class GuideTests : TestWorld {
 
 	// The guide window prefab as HudManager loads it.
 	static void PanelGuide () {
-		GameObject go = new GameObject ("PanelGuide");
-		go.AddComponent<UIPanel> ();
-		GuideUIControler g = Make<GuideUIControler> ("Root", go.transform);
-		go.AddComponent<HudBase> ().Root = g.gameObject;
+		GuideUIControler g = Window<GuideUIControler> (HudType.PanelGuide);
 		g.CopyButton = Child (g.transform, "CopyButton");
 		g.Arrow = Child (g.transform, "Arrow");
 		g.Mask = Child (g.transform, "Mask").gameObject;
@@ -49,7 +46,6 @@ public class GuideTests : TestWorld {
 		g.skipButton = Child (g.transform, "SkipButton").gameObject;
 		Make<UIButton> ("RollButton", g.transform);
 		Make<UIButton> ("DaoSkillButton", g.transform);
-		Engine.RegisterPrefab ("Hud/PanelGuide", go);
 	}
 
 	void Open (int zone) {

@@ -7,18 +7,12 @@ using Xunit;
 public class LoadingTests : TestWorld {
 	/// <summary>Registers the window prefab, sets up a battle of that level and opens the window.</summary>
 	Loading Open (int level = 1) {
-		GameObject go = new GameObject ("PanelLoading");
-		go.SetActive (false);
-		go.AddComponent<UIPanel> ();
-		HudBase hud = go.AddComponent<HudBase> ();
-		hud.Root = Child (go.transform, "Root").gameObject;
-		Loading loading = Make<Loading> ("Loading", hud.Root.transform);
+		Loading loading = Window<Loading> (HudType.PanelLoading);
 		loading.loadingAnimLable = Make<UILabel> ("Tips", loading.transform);
 		loading._uislider = Make<UISlider> ("Slider", loading.transform);
 		loading.loadingPic = Child (loading.transform, "Pic");
 		for (int i = 0; i < 3; i++)
 			Child (loading.loadingPic, "Pic" + i);
-		Engine.RegisterPrefab ("Hud/PanelLoading", go);
 		GameObject loot = new GameObject ("Weapon2004");
 		loot.AddComponent<Loot_Weapon> ().weaponId = 2004;
 		Engine.RegisterPrefab ("Prefab/Loot/Weapon2004", loot);

@@ -150,20 +150,10 @@ public class ResultTests : TestWorld {
 	/// prefabs, with the children and labels the window scripts read.
 	/// </summary>
 	static BattleScene Battle (int levelId) {
-		List<GameObject> huds = new List<GameObject> ();
-		T Hud<T> (HudType type) where T : BaseWin {
-			GameObject go = new GameObject (type.ToString ());
-			go.SetActive (false);
-			go.AddComponent<UIPanel> ();
-			HudBase hudBase = go.AddComponent<HudBase> ();
-			hudBase.Root = Child (go.transform, "Root").gameObject;
-			huds.Add (go);
-			return hudBase.Root.AddComponent<T> ();
-		}
 		UILabel Label (Transform parent, string name) {
 			return Child (parent, name).gameObject.AddComponent<UILabel> ();
 		}
-		BattleStatsPanelController stats = Hud<BattleStatsPanelController> (HudType.PanelBattleStats);
+		BattleStatsPanelController stats = Window<BattleStatsPanelController> (HudType.PanelBattleStats);
 		stats.touchButton = Child (stats.transform, "Touch").gameObject;
 		stats.touchButton.AddComponent<UIButton> ().onClick.Add (new EventDelegate (stats, "OnTouch"));
 		T Panel<T> (string name) where T : BattleStatsPanelWin {
@@ -202,27 +192,22 @@ public class ResultTests : TestWorld {
 			Child (lose.recommend2, offer);
 		}
 		lose.tipText = Label (lose.transform, "Tip").gameObject;
-		SimpleDialog dialog = Hud<SimpleDialog> (HudType.PanelSimpleDialog);
+		SimpleDialog dialog = Window<SimpleDialog> (HudType.PanelSimpleDialog);
 		dialog.bg = Child (dialog.transform, "Bg");
 		dialog.Mask = Child (dialog.transform, "Mask").gameObject;
 		dialog.OtherTransform = Child (dialog.transform, "Other");
 		Label (dialog.OtherTransform, "Upgrade");
 		foreach (HudType type in new[] { HudType.GiftHero, HudType.GiftWeapon }) {
-			GiftUIControl gift = Hud<GiftUIControl> (type);
+			GiftUIControl gift = Window<GiftUIControl> (type);
 			gift.nameLabel = Label (gift.transform, "Name");
 			gift.priceLabel = Label (gift.transform, "Price");
 		}
-		Hud<LoadingMaskPanel> (HudType.LoadingMask);
-		Loading loading = Hud<Loading> (HudType.PanelLoading);
+		Window<LoadingMaskPanel> (HudType.LoadingMask);
+		Loading loading = Window<Loading> (HudType.PanelLoading);
 		loading.loadingAnimLable = Label (loading.transform, "Tips");
 		loading._uislider = Make<UISlider> ("Bar", loading.transform);
 		loading.loadingPic = Child (loading.transform, "Pic");
-		foreach (GameObject go in huds)
-			Engine.RegisterPrefab ("Hud/" + go.name, go);
-		GameObject mask = new GameObject ("HudMask");
-		mask.AddComponent<UI2DSprite> ();
-		mask.AddComponent<UIEventTrigger> ();
-		Engine.RegisterPrefab (PoolManager.HudMaskFilePath, mask);
+		RegisterMask ();
 		Engine.RegisterPrefab ("Prefab/WeaponIcon/2002", Make<Weapon_Hero> ("WeaponIcon").gameObject);
 		GameRunningData.Instance.LevelId = levelId;
 		GameRunningData.Instance.BattleHero.Weapons.Add (new BattleWeapon { WeaponId = 2001 });

@@ -54,6 +54,29 @@ public abstract class TestWorld : IDisposable {
 		return go.AddComponent<T> ();
 	}
 
+	/// <summary>
+	/// Registers the window prefab "Hud/&lt;type&gt;" as HudManager loads it: UIPanel and HudBase on the
+	/// root, its Root child holding a UILabel child per name and the window script T.
+	/// </summary>
+	protected static T Window<T> (HudType type, params string[] labels) where T : BaseWin {
+		GameObject go = new GameObject (type.ToString ());
+		Engine.RegisterPrefab ("Hud/" + type, go);
+		go.AddComponent<UIPanel> ();
+		HudBase hud = go.AddComponent<HudBase> ();
+		hud.Root = Child (go.transform, "Root").gameObject;
+		foreach (string name in labels)
+			Make<UILabel> (name, hud.Root.transform);
+		return hud.Root.AddComponent<T> ();
+	}
+
+	/// <summary>Registers the mask prefab that HudBase puts behind masked windows.</summary>
+	protected static void RegisterMask () {
+		GameObject mask = new GameObject ("HudMask");
+		Engine.RegisterPrefab (PoolManager.HudMaskFilePath, mask);
+		mask.AddComponent<UI2DSprite> ();
+		mask.AddComponent<UIEventTrigger> ();
+	}
+
 	/// <summary>An empty child object.</summary>
 	protected static Transform Child (Transform parent, string name) {
 		GameObject go = new GameObject (name);

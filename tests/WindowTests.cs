@@ -8,23 +8,8 @@ public class WindowTests : TestWorld {
 	readonly List<(int, int)> clicks = new List<(int, int)> ();
 
 	public WindowTests () {
-		GameObject mask = new GameObject ("HudMask");
-		Engine.RegisterPrefab (PoolManager.HudMaskFilePath, mask);
-		mask.AddComponent<UI2DSprite> ();
-		mask.AddComponent<UIEventTrigger> ();
+		RegisterMask ();
 		MainButton.OnGroupButtonClick += (group, id) => clicks.Add ((group, id));
-	}
-
-	/// <summary>Registers "Hud/type": UIPanel + HudBase, its Root holding T and a UILabel child per name.</summary>
-	static T Window<T> (HudType type, params string[] labels) where T : BaseWin {
-		GameObject go = new GameObject (type.ToString ());
-		Engine.RegisterPrefab ("Hud/" + type, go);
-		go.AddComponent<UIPanel> ();
-		HudBase hud = go.AddComponent<HudBase> ();
-		hud.Root = Child (go.transform, "Root").gameObject;
-		foreach (string name in labels)
-			Make<UILabel> (name, hud.Root.transform);
-		return hud.Root.AddComponent<T> ();
 	}
 
 	static HudBase Open (HudType type) {
