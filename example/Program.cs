@@ -72,6 +72,15 @@ public static class Program {
 			panel.gameObject.SetActive (false);
 	}
 
+	/// <summary>A HUD button whose finger press and release call press and release on button, as the prefab wires it.</summary>
+	static UIEventTrigger Finger (MonoBehaviour button, string press, string release) {
+		UIEventTrigger trigger = button.gameObject.AddComponent<UIEventTrigger> ();
+		trigger.onPress.Add (new EventDelegate (button, press));
+		if (release != null)
+			trigger.onRelease.Add (new EventDelegate (button, release));
+		return trigger;
+	}
+
 	static BattleUIController BuildBattle () {
 		Hero hero = new GameObject ("Hero").AddComponent<Hero> ();
 		hero.type = 100;
@@ -83,12 +92,14 @@ public static class Program {
 		Transform hud = ui.transform;
 		ui.AmmoText = Add<UILabel> (hud, "Ammo");
 		ui.rollButton = Add<RollButton> (hud, "Roll");
+		Finger (ui.rollButton, "Press", null);
+		Finger (Add<FireButton> (hud, "Fire"), "Press", "Release");
 		ui.DaZhao_RollButton = Add<RollButton> (hud, "DaoSkill");
 		ui.lootRewardBag = Child (hud, "Bag");
 		Combo combo = Add<Combo> (hud, "Combo");
 		combo.Bg = Add<TweenScale> (combo.transform, "Bg").gameObject;
 		combo.Number = Add<UILabel> (combo.transform, "Number");
-		combo.Number.gameObject.AddComponent<TweenScale> ();
+		combo.Number.gameObject.AddComponent<TweenScale> ().onFinished.Add (new EventDelegate (combo, "OnComboTweenFinish"));
 		combo.LianJi = Child (combo.transform, "LianJi");
 		for (int i = 0; i < 3; i++)
 			Child (combo.LianJi, i.ToString ());
@@ -106,8 +117,11 @@ public static class Program {
 		Console.WriteLine ("Level {0} ({1}), hero {2} with {3}", data.LevelId, BattleScene.Instance.levelData.ZoneId_Index,
 			DataManager.GetBaseHeroData (data.BattleHero.HeroId).Name, BattleScene.Instance.GetHero ().currWeaponData.Name);
 
+		Console.WriteLine ("ammo at start {0}", ui.AmmoText.text);
+		UIEventTrigger fire = ui.transform.Find ("Fire").GetComponent<UIEventTrigger> ();
+		Combo combo = ui.GetComponentInChildren<Combo> ();
 		SimInput.SetAxis ("Horizontal", 1);
-		SimInput.SetAxis ("Fire", 1);
+		fire.OnPress (true);
 		string shown = null;
 		for (float t = 0; t < 6; t += 0.1f) {
 			Engine.Step (0.1f);
@@ -116,9 +130,16 @@ public static class Program {
 				Console.WriteLine ("{0,4:0.0}s ammo {1}", t, shown = ui.AmmoText.text);
 			if (t > 1 && t < 1.5f)
 				Broadcast.BroadcastMsg.Instance.Broadcast<int> (MSG_HUD.ADD_COMBO.ToString (), 3);
+			if (t > 1.5f && t < 1.6f)
+				Console.WriteLine ("{0,4:0.0}s combo shown {1}", t, combo.Number.text);
 		}
-		ui.ResetSiminput ();
-		Console.WriteLine ("combo shown {0}, best combo {1}", ui.GetComponentInChildren<Combo> ().Number.text, BattleScene.Instance.maxCombo);
+		fire.OnPress (false);
+		SimInput.SetAxis ("Horizontal", 0);
+		Console.WriteLine ("released: fire {0}; after a pause the combo shows {1}, count {2}, best combo {3}", SimInput.GetAxis ("Fire"),
+			combo.Bg.activeSelf, Combo.ComboCounter, BattleScene.Instance.maxCombo);
+		ui.rollButton.GetComponent<UIEventTrigger> ().OnPress (true);
+		Engine.Step (0.1f);
+		Console.WriteLine ("roll pressed: hero {0}", BattleScene.Instance.GetHero ().heroState);
 
 		BattleScene.Instance.Complete (true);
 		BattleStatsPanelController stats = HudManager.Instance.GetOpenHud (HudType.PanelBattleStats).BaseWin as BattleStatsPanelController;

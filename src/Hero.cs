@@ -72,15 +72,15 @@ public class Hero : Character {
 	/// <summary>
 	/// Moves along direction; with fire, uses the current weapon once per FireInterval: a melee
 	/// weapon (negative capacity) starts a hit, a gun spends one ammo unless its capacity is 0
-	/// (unlimited), and does not fire while empty or reloading.
+	/// (unlimited), and does not fire while empty or reloading, nor with no weapon.
 	/// </summary>
 	public void HandleFireButton (float fire, Vector3 direction) {
 		transform.localPosition += new Vector3 (direction.x * SpeedX, direction.y * SpeedY) * Time.deltaTime;
 		if (direction.x != 0)
 			Flipped = direction.x < 0;
-		if (fire == 0 || Time.time < _nextFireTime)
-			return;
 		BattleWeapon weapon = weapons [weaponIndex];
+		if (fire == 0 || weapon == null || Time.time < _nextFireTime)
+			return;
 		int capacity = currWeaponData.AmmoCapacity;
 		if (capacity < 0)
 			ChangeState (HeroState.MeleeAttack);
@@ -111,11 +111,14 @@ public class Hero : Character {
 	}
 
 	/// <summary>
-	/// Equips weapons[weaponIndex]: its table row and its prefab under weaponMount (the callers pass null).
+	/// Equips weapons[weaponIndex]: its table row and its prefab under weaponMount (the callers pass
+	/// null); the battle HUD, when there, shows its ammo.
 	/// </summary>
 	public void UpdateWeapon (BattleWeapon weapon) {
 		currWeaponData = DataManager.GetBaseWeaponData (weapons [weaponIndex].WeaponId);
 		weaponMount.DestroyAllChild ();
 		weaponMount.AttachChild (PoolManager.Instance.BorrowResource (currWeaponData.PrefabPath).transform);
+		if (BattleUIController.Instance != null)
+			BattleUIController.Instance.RefreshAmmotext ();
 	}
 }

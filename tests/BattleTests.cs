@@ -18,20 +18,7 @@ public class BattleTests : TestWorld {
 		GameObject item = new GameObject ("Fighting");
 		Engine.RegisterPrefab ("Hud/SimpleDialogItem/Fighting", item);
 		Make<UILabel> ("Text", Child (item.transform, "Fighting"));
-		BattleStatsPanelController stats = Window<BattleStatsPanelController> (HudType.PanelBattleStats);
-		stats.touchButton = Child (stats.transform, "Touch").gameObject;
-		T Off<T> () where T : Component {
-			T panel = Make<T> ("Panel", stats.transform);
-			panel.gameObject.SetActive (false);
-			return panel;
-		}
-		stats.goldPanel = Off<BattleStatsPanelGold> ();
-		stats.losePanel = Off<BattleStatsPanelLose> ();
-		BattleStatsPanelWin win = stats.winPanel = Off<BattleStatsPanelWin> ();
-		win.coinLabel = win.expLabel = win.playerLevel = win.playerExp = Make<UILabel> ("Text", win.transform);
-		win.playerExpBar = Make<UISlider> ("Bar", win.transform);
-		win.lootFragmentUI = Make<LootFragmentUI> ("Loot", win.transform);
-		win.scoreIcons = win.lootPos = win.baoXiangEffect = Child (win.transform, "Icons");
+		StatsWindow ();
 		GameObject banner = new GameObject ("DianTiCeng");
 		Engine.RegisterPrefab (PoolManager.DianTiCengFilePath, banner);
 		banner.AddComponent<Animator> ();
@@ -77,7 +64,7 @@ public class BattleTests : TestWorld {
 		Combo combo = Make<Combo> ("Combo", hud);
 		combo.Bg = Make<TweenScale> ("Bg", combo.transform).gameObject;
 		combo.Number = Make<UILabel> ("Number", combo.transform);
-		combo.Number.gameObject.AddComponent<TweenScale> ();
+		combo.Number.gameObject.AddComponent<TweenScale> ().onFinished.Add (new EventDelegate (combo, "OnComboTweenFinish"));
 		combo.LianJi = Child (combo.transform, "LianJi");
 		for (int i = 0; i < 3; i++) {
 			Child (combo.LianJi, i.ToString ());
@@ -94,6 +81,7 @@ public class BattleTests : TestWorld {
 	public void HudSendsInputToHeroWhoFiresAndReloads () {
 		BattleUIController ui = Battle (2, 2001, 2003, 2004);
 		Hero hero = BattleScene.Instance.GetHero ();
+		Assert.Equal ("12/12", ui.AmmoText.text);
 		hero.autoBattle = true;
 		SimInput.SetAxis ("Horizontal", -1);
 		SimInput.SetAxis ("Fire", 1);
@@ -112,11 +100,10 @@ public class BattleTests : TestWorld {
 		Assert.Equal ("12/12", ui.AmmoText.text);
 		Assert.Null (hero.transform.Find ("LifeBar/ChangeWeaponAmmo"));
 
-		SimInput.SetAxis ("Fire", 1);
 		hero.weaponIndex = 1;
 		hero.UpdateWeapon (null);
-		Engine.Step (0.25f);
 		Assert.Equal ("无限  ", ui.AmmoText.text);
+		SimInput.SetAxis ("Fire", 1);
 		hero.weaponIndex = 2;
 		hero.UpdateWeapon (null);
 		Engine.Step (0.25f);
@@ -125,10 +112,19 @@ public class BattleTests : TestWorld {
 	}
 
 	[Fact]
+	public void FireWithNoWeaponDoesNothing () {
+		BattleUIController ui = Battle (2);
+		SimInput.SetAxis ("Fire", 1);
+		Engine.Step (0.1f);
+		Assert.Equal (HeroState.Idle, BattleScene.Instance.GetHero ().heroState);
+		Assert.Equal ("", ui.AmmoText.text);
+	}
+
+	[Fact]
 	public void RollIsClearedAfterOneUseAndAnAttackHoldsInputHalfASecond () {
-		Battle (2, 2004);
+		BattleUIController ui = Battle (2, 2004);
 		Hero hero = BattleScene.Instance.GetHero ();
-		SimInput.SetAxis ("Roll", 1);
+		ui.rollButton.Press ();
 		Engine.Step (0.1f);
 		Assert.Equal (HeroState.Rolling, hero.heroState);
 		Assert.Equal (0, SimInput.GetAxis ("Roll"));
@@ -209,13 +205,17 @@ public class BattleTests : TestWorld {
 		BattleUIController ui = Battle (2, 2004);
 		Hero hero = BattleScene.Instance.GetHero ();
 		DaoButton dao = ui.daoButton;
+		UIEventTrigger finger = dao.gameObject.AddComponent<UIEventTrigger> ();
+		finger.onPress.Add (new EventDelegate (dao, "Press"));
+		finger.onRelease.Add (new EventDelegate (dao, "Release"));
 		dao.SetLock (true);
-		dao.Press ();
+		finger.OnPress (true);
 		Assert.Equal (0, SimInput.GetAxis ("Fire"));
 		dao.SetLock (false);
-		dao.Press ();
+		finger.OnPress (true);
 		Engine.Step (0.1f);
-		dao.Release ();
+		finger.OnPress (false);
+		Assert.Equal (0, SimInput.GetAxis ("Fire"));
 		CharacterState first = hero.currState;
 		Assert.IsType<HeroMeleeAttackState> (first);
 		dao.Press ();
@@ -276,7 +276,7 @@ public class BattleTests : TestWorld {
 	}
 
 	[Fact]
-	public void ComboShowsFromTwoAndKeepsTheMaximum () {
+	public void ComboShowsFromTwoEndsAfterAPauseAndKeepsTheMaximum () {
 		Combo combo = Battle (2, 2001).GetComponentInChildren<Combo> ();
 		void Add (int n) => BroadcastMsg.Instance.Broadcast<int> (MSG_HUD.ADD_COMBO.ToString (), n);
 		Add (1);
@@ -287,6 +287,12 @@ public class BattleTests : TestWorld {
 		Add (19);
 		Assert.Equal (GlobalText.ComboTopColor [1], combo.Number.gradientTop);
 		Assert.True (combo.LianJi.Find ("1").gameObject.activeSelf);
+		Run (1.1f);
+		Assert.False (combo.Bg.activeSelf);
+		Add (1);
+		Assert.False (combo.Bg.activeSelf);
+		Add (1);
+		Assert.Equal ("2", combo.Number.text);
 		Add (0);
 		Assert.False (combo.Bg.activeSelf);
 		Assert.Equal (21, BattleScene.Instance.maxCombo);
@@ -324,7 +330,8 @@ public class BattleTests : TestWorld {
 		plane.SendMessage ("OnTriggerEnter2D", scene.hero.GetComponent<BoxCollider2D> ());
 		Assert.True ((scene.quest.objectives as QuestObjective_Escape).isFinished && !box.enabled);
 		Assert.NotNull (HudManager.Instance.GetOpenHud (HudType.PanelBattleStats));
-		Assert.Equal (new[] { true, true, false }, GameRunningData.Instance.LevelScore [4]);
+		// Escaped within the level's 10 seconds, with no combo.
+		Assert.Equal (new[] { true, true, true }, GameRunningData.Instance.LevelScore [4]);
 		int gold = GameRunningData.Instance.GoldSize;
 		plane.SendMessage ("OnTriggerEnter2D", scene.hero.GetComponent<BoxCollider2D> ());
 		Assert.Equal (gold, GameRunningData.Instance.GoldSize);

@@ -161,11 +161,26 @@ public class GuideTests : TestWorld {
 	}
 
 	[Fact]
-	public void ALevelEndZoneAlsoCompletesTheBattle () {
+	public void AGuideBattleOpensTheZoneThatStartsItsLevel () {
+		GameRunningData.Instance.isGuide = true;
+		scene.enabled = true;
+		Run (0.1f);
+		Assert.Equal (1, (HudManager.Instance.GetOpenHud (HudType.PanelGuide).BaseWin as GuideUIControler).ZoneID);
+	}
+
+	[Fact]
+	public void ALevelEndZoneWinsTheBattleOnce () {
+		RegisterMask ();
+		StatsWindow ();
 		Open (35);
 		guide.OnClick ();
 		guide.OnClick ();
 		Assert.Equal (new[] { "complete", "over35" }, said);
+		Assert.True (scene.isComplete);
+		Assert.Equal (new[] { true, true, false }, GameRunningData.Instance.LevelScore [0]);
+		GameRunningData.Instance.LevelScore.Clear ();
+		BroadcastMsg.Instance.Broadcast ("BATTLE_COMPLETE");
+		Assert.Empty (GameRunningData.Instance.LevelScore);
 	}
 
 	[Fact]

@@ -124,12 +124,21 @@ public class ResultTests : TestWorld {
 		Random.InitState (0);
 		GameRunningData.Instance.LevelScore [20003] = new[] { true, false, true };
 		BattleScene scene = Battle (20003);
-		// Life below the level's 0.7 and no combo: only the first star.
-		scene.hero.life = 0.5f;
+		// Short of the level's 60 seconds and no combo: only the first star.
 		scene.Complete (true);
 		Assert.Equal (new[] { true, false, true }, GameRunningData.Instance.LevelScore [20003]);
 		Assert.Equal (20003, GameRunningData.Instance.CurrLevel_Hard);
 		Assert.Equal (2, GameRunningData.LoadData (Pref_Key.HardLevelCount.ToString () + 20003, 3));
+	}
+
+	[Fact]
+	public void SurviveStarIsForLastingTheLevelsSecondsWhateverTheLife () {
+		BattleScene scene = Battle (20003);
+		scene.hero.life = 0.1f;
+		Run (61);
+		scene.Complete (true);
+		Assert.Equal (new[] { true, true, false }, GameRunningData.Instance.LevelScore [20003]);
+		Assert.Equal ("存活60秒", Stats.winPanel.scoreTarget2.text);
 	}
 
 	[Fact]

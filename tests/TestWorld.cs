@@ -69,6 +69,24 @@ public abstract class TestWorld : IDisposable {
 		return hud.Root.AddComponent<T> ();
 	}
 
+	/// <summary>Registers the result window's prefab with the panels and labels a won level fills.</summary>
+	protected static void StatsWindow () {
+		BattleStatsPanelController stats = Window<BattleStatsPanelController> (HudType.PanelBattleStats);
+		stats.touchButton = Child (stats.transform, "Touch").gameObject;
+		T Off<T> () where T : Component {
+			T panel = Make<T> ("Panel", stats.transform);
+			panel.gameObject.SetActive (false);
+			return panel;
+		}
+		stats.goldPanel = Off<BattleStatsPanelGold> ();
+		stats.losePanel = Off<BattleStatsPanelLose> ();
+		BattleStatsPanelWin win = stats.winPanel = Off<BattleStatsPanelWin> ();
+		win.coinLabel = win.expLabel = win.playerLevel = win.playerExp = Make<UILabel> ("Text", win.transform);
+		win.playerExpBar = Make<UISlider> ("Bar", win.transform);
+		win.lootFragmentUI = Make<LootFragmentUI> ("Loot", win.transform);
+		win.scoreIcons = win.lootPos = win.baoXiangEffect = Child (win.transform, "Icons");
+	}
+
 	/// <summary>Registers the mask prefab that HudBase puts behind masked windows.</summary>
 	protected static void RegisterMask () {
 		GameObject mask = new GameObject ("HudMask");

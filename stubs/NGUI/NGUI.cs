@@ -46,8 +46,9 @@ public class UIButton : MonoBehaviour
 public class UIEventTrigger : MonoBehaviour
 {
 	public List<EventDelegate> onPress = new List<EventDelegate>();
-	// A press (pressed true) runs onPress.
-	public void OnPress(bool pressed) { if (pressed && enabled) EventDelegate.Execute(onPress); }
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+	// A press (pressed true) runs onPress, a release onRelease.
+	public void OnPress(bool pressed) { if (enabled) EventDelegate.Execute(pressed ? onPress : onRelease); }
 }
 
 // A call of a method, by name, on a behaviour; serialized by value in a copy, as NGUI's.
@@ -106,10 +107,11 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
-// Runs its factor 0..1 over duration (unscaled time) while enabled, then disables itself.
+// Runs its factor 0..1 over duration (unscaled time) while enabled, then disables itself and runs onFinished.
 public abstract class UITweener : MonoBehaviour
 {
 	public int tweenGroup;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public float duration = 1;
 	float factor;
 	int direction = 1;
@@ -124,7 +126,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		factor = Mathf.Clamp01(factor + direction * (duration > 0 ? RealTime.deltaTime / duration : 1));
 		Apply(factor);
-		if (factor == (direction > 0 ? 1 : 0)) enabled = false;
+		if (factor == (direction > 0 ? 1 : 0)) { enabled = false; EventDelegate.Execute(onFinished); }
 	}
 
 	protected abstract void Apply(float f);
