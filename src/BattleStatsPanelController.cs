@@ -11,15 +11,16 @@ public class BattleStatsPanelController : BaseWin {
 	public GameObject touchButton;
 
 	/// <summary>
+	/// A won gold level shows the gold panel, another won level the win panel, a lost one the lose panel.
 	/// In Unity the panel's drop-down animation calls PanelDownFinish (and the lose panel's
 	/// PanelScoreIconsDown) by events; here they follow Show at once.
 	/// </summary>
 	public void Show (bool win, bool[] stars) {
-		QuestObjective_Gold gold = BattleScene.Instance.quest.objectives as QuestObjective_Gold;
+		QuestObjective_Gold gold = win ? BattleScene.Instance.quest.objectives as QuestObjective_Gold : null;
 		touchButton.SetActive (false);
 		winPanel.gameObject.SetActive (gold == null && win);
 		goldPanel.gameObject.SetActive (gold != null);
-		losePanel.gameObject.SetActive (gold == null && !win);
+		losePanel.gameObject.SetActive (!win);
 		if (gold != null) {
 			goldPanel.Show (gold.bossLifeStage - 1);
 			goldPanel.PanelDownFinish ();

@@ -62,6 +62,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		coinLabel.text = "0";
 		expLabel.text = "0";
 		mPreUpgradeExp = DataManager.PlayerUpgrades.GetObject (mPrePlayerLevel >= 60 ? 59 : mPrePlayerLevel).Experience;
+		mUpgradeExpTemp = mPreUpgradeExp;
 		playerExp.text = string.Format(GlobalText.LevelText, mPrePlayerExp, mPreUpgradeExp);
 		playerLevel.text = mPrePlayerLevel.ToString();
 		playerExpBar.value = (float)mPrePlayerExp / mPreUpgradeExp;

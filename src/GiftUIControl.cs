@@ -35,8 +35,12 @@ public class GiftUIControl : BaseWin {
 		PGIAPManager.Pay (new BuyData { Id = mGift.Id, Name = mGift.Name, Price = mGift.Price });
 	}
 
+	/// <summary>A paid answer for this window's gift grants its hero or weapon, then calls onSuccess.</summary>
 	void OnBillingFinished (BuyData payItem, bool success, string failCode) {
-		if (success && mOnSuccess != null)
+		if (!success || payItem.Id != mGift.Id)
+			return;
+		Util.GetItem (mGift.Type == 6 ? Item_Type.Character : Item_Type.Weapon, mGift.Gift1ExtraData, 1, false);
+		if (mOnSuccess != null)
 			mOnSuccess ();
 	}
 

@@ -8,6 +8,8 @@ using UnityEngine;
 public class HudManager {
 	static HudManager _instance;
 	GameObject _uiRoot;
+	/// <summary>Inactive: a window is borrowed under it, so its contents are enabled only once it is known as open.</summary>
+	GameObject _borrowing;
 	Dictionary<HudType, HudBase> _huds = new Dictionary<HudType, HudBase> ();
 
 	public static HudManager Instance {
@@ -28,12 +30,15 @@ public class HudManager {
 		}
 		HudBase hud;
 		if (!_huds.TryGetValue (type, out hud) || hud == null) {
-			if (_uiRoot == null)
+			if (_uiRoot == null) {
 				_uiRoot = new GameObject ("UIRoot");
-			GameObject go = PoolManager.Instance.BorrowResource ("Hud/" + type);
-			_uiRoot.transform.AttachChild (go.transform);
+				_borrowing = new GameObject ("Borrowing");
+				_borrowing.SetActive (false);
+			}
+			GameObject go = PoolManager.Instance.BorrowResource ("Hud/" + type, _borrowing.transform);
 			hud = go.GetComponent<HudBase> ();
 			_huds [type] = hud;
+			_uiRoot.transform.AttachChild (go.transform);
 		}
 		hud.Init (type);
 		hud.LastHud = lastHud;

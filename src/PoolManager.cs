@@ -29,25 +29,26 @@ public class PoolManager {
 	}
 
 	/// <summary>
-	/// An active copy of the prefab at path, loading the prefab into the pool on first use.
+	/// An active copy of the prefab at path (under parent, when given), loading the prefab into the
+	/// pool on first use.
 	/// </summary>
-	public GameObject BorrowResource (string path) {
+	public GameObject BorrowResource (string path, Transform parent = null) {
 		GameObject prefab;
 		if (!_resourcePool.TryGetValue (path, out prefab) || prefab == null) {
 			prefab = Resources.Load<GameObject> (path);
 			_resourcePool [path] = prefab;
 		}
-		GameObject go = Object.Instantiate (prefab);
+		GameObject go = Object.Instantiate (prefab, parent);
 		go.name = prefab.name;
 		go.SetActive (true);
 		return go;
 	}
 
+	/// <summary>Forgets the pooled prefabs that neither preload list holds.</summary>
 	public void Clear () {
 		foreach (string path in new List<string> (_resourcePool.Keys)) {
-			if (destroyPrefab.Contains (_resourcePool [path]))
+			if (!destroyPrefab.Contains (_resourcePool [path]) && !dontDestroyPrefab.Contains (_resourcePool [path]))
 				_resourcePool.Remove (path);
 		}
-		destroyPrefab.Clear ();
 	}
 }

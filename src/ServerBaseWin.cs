@@ -11,7 +11,10 @@ public class ServerBaseWin : BaseWin {
 		InitUserData ();
 	}
 
-	/// <summary>True once the player has an account; else registers them under a random name from PlayerNames (first + second).</summary>
+	/// <summary>
+	/// True once the player has an account; else registers them under a random name from PlayerNames
+	/// (first + second), showing the connect-fail dialog when the server refuses.
+	/// </summary>
 	public virtual bool InitUserData () {
 		if (!string.IsNullOrEmpty (UserAccount.Instance.UID))
 			return true;
@@ -25,6 +28,7 @@ public class ServerBaseWin : BaseWin {
 			UserAccount.Instance.Save ();
 			RegistSuccess ();
 		}, delegate {
+			(HudManager.Instance.OpenHud (HudType.PanelDialog).BaseWin as DialogUIControl).ShowConnectFail (GlobalText.ConnectFail, CloseOwn);
 		});
 		return false;
 	}

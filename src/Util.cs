@@ -31,6 +31,13 @@ public static class Util {
 		case Item_Type.Lottery:
 			data.Lottery += amount;
 			break;
+		case Item_Type.Character:
+		case Item_Type.Weapon:
+			// A new hero or weapon starts at star 1; one already owned keeps its star.
+			Dictionary<string, int> stars = type == Item_Type.Weapon ? data.WeaponStars : data.HeroStars;
+			if (!stars.ContainsKey (id.ToString ()))
+				stars [id.ToString ()] = 1;
+			break;
 		}
 		GameRunningData.Save ();
 		if (showDialog) {

@@ -179,6 +179,8 @@ public class BattleTests : TestWorld {
 	[Fact]
 	public void PauseRestoresItsScaleAndIsRefusedDuringAGuideStep () {
 		BattleUIController ui = Battle (2, 2001);
+		AudioManager.Instance.PlayMusic (AudioManager.BossFilePath, 1);
+		AudioSource music = GameObject.Find ("AudioManager").GetComponent<AudioSource> ();
 		(HudManager.Instance.OpenHud (HudType.PanelGuide, false).BaseWin as GuideUIControler).currGuide = new GuideData ();
 		ui.TogglePause ();
 		Assert.Equal (1, Time.timeScale);
@@ -188,11 +190,11 @@ public class BattleTests : TestWorld {
 		Assert.Equal (0, Time.timeScale);
 		Assert.NotNull (HudManager.Instance.GetOpenHud (HudType.PausePanel));
 		Assert.Equal (1, CallJavaManager.Instance.pauseAdsShown);
-		Assert.True (AudioManager.Instance.musicPaused);
+		Assert.False (music.isPlaying);
 		ui.TogglePause ();
 		Assert.Equal (0.5f, Time.timeScale);
 		Assert.Null (HudManager.Instance.GetOpenHud (HudType.PausePanel));
-		Assert.False (AudioManager.Instance.musicPaused);
+		Assert.True (music.isPlaying);
 		Engine.ApplicationPause (false);
 		Assert.Equal (0.5f, Time.timeScale);
 		TimeManager.SetTimeScale (1);

@@ -99,4 +99,13 @@ public class DataTests : TestWorld {
 		Assert.False (DataManager.HudCsvDatas.GetObject ("PausePanel").MaskClose);
 		Assert.Null (DataManager.HudCsvDatas.GetObject ("Nope"));
 	}
+
+	[Fact]
+	public void EveryLevelHasSpawnersAndStreetObjects () {
+		foreach (LevelData level in DataManager.Levels.Objects) {
+			int spawnLevel = level.Type == (int)Game.LevelType.HardSurvival ? Util.GeHardLevelSpawnID (level.Id) : level.Id;
+			Assert.NotEmpty (DataManager.GetLevelSpawners (spawnLevel).Objects);
+			Assert.Contains (DataManager.StaticStreetData.Objects, s => s.StreetId == level.StreetId);
+		}
+	}
 }

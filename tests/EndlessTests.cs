@@ -116,6 +116,7 @@ public class EndlessTests : TestWorld {
 
 	[Theory]
 	[InlineData ("UpdateRank", true, null)]
+	[InlineData ("Regist", true, GlobalText.ConnectFail)]
 	[InlineData ("GetSeason", true, GlobalText.ConnectFail)]
 	[InlineData ("", false, GlobalText.NoSeasonTime)]
 	public void FailuresAndNoSeason (string failing, bool season, string dialog) {

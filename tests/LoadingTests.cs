@@ -35,16 +35,20 @@ public class LoadingTests : TestWorld {
 	}
 
 	[Theory]
-	[InlineData (SceneName.Level, "DianTiCeng")]
-	[InlineData (SceneName.Battle, "HudMask")]
-	public void LoadingFillsTheBarActivatesTheSceneAndClearsThePool (SceneName scene, string kept) {
+	[InlineData (SceneName.Level, PoolManager.DianTiCengFilePath)]
+	[InlineData (SceneName.Battle, PoolManager.HudMaskFilePath)]
+	public void LoadingFillsTheBarActivatesTheSceneAndKeepsOnlyPreloadedPrefabsPooled (SceneName scene, string kept) {
 		Loading loading = Open ();
+		PoolManager pool = PoolManager.Instance;
+		pool.BorrowResource (kept);
+		pool.BorrowResource ("Prefab/UI/Gone");
 		loading.ApplicationLoadLevel (scene);
 		Run (4.5f);
 		Assert.Equal (1, loading._uislider.value);
 		Assert.Equal (scene.ToString (), Engine.ActiveScene);
-		Assert.Empty (PoolManager.Instance.destroyPrefab);
-		Assert.Equal (kept, Names (PoolManager.Instance.dontDestroyPrefab.Select (p => p.name)));
+		Assert.NotEmpty (pool.destroyPrefab);
+		Assert.Equal (kept.Substring (kept.LastIndexOf ('/') + 1), Names (pool.dontDestroyPrefab.Select (p => p.name)));
+		Assert.Equal (new[] { kept }, pool._resourcePool.Keys);
 		Assert.False (AudioManager.MuteFlag);
 	}
 
@@ -71,7 +75,6 @@ public class LoadingTests : TestWorld {
 		Assert.Equal (0.04f, loading._uislider.value);
 		Run (3.5f);
 		Assert.Equal (1, loading._uislider.value);
-		Assert.Empty (PoolManager.Instance.destroyPrefab);
 		Assert.Null (Engine.ActiveScene);
 		Engine.StallSceneLoads = false;
 		Run (0.4f);

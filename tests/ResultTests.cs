@@ -74,6 +74,27 @@ public class ResultTests : TestWorld {
 	}
 
 	[Fact]
+	public void ALostGoldLevelShowsTheLosePanelWithATipAndPaysNothing () {
+		BattleScene scene = Battle (10101);
+		((QuestObjective_Gold)scene.quest.objectives).scoreCount = 250;
+		scene.Complete (false);
+		Assert.True (Stats.losePanel.gameObject.activeSelf && !Stats.goldPanel.gameObject.activeSelf);
+		Assert.NotEmpty (Stats.losePanel.tipText.GetComponent<UILabel> ().text);
+		Assert.Equal (0, GameRunningData.Instance.GoldSize);
+		Assert.Equal (new[] { "LevelFailed:10101" }, CollectInfoManager.Events);
+	}
+
+	[Fact]
+	public void AtLevelSixtyTheExpBarCountsAgainstTheLastThreshold () {
+		GameRunningData.SaveData (Pref_Key.Player_Level.ToString (), 60);
+		GameRunningData.SaveData (Pref_Key.Player_Experience.ToString (), 300);
+		Battle (1).Complete (true);
+		Run (2);
+		Assert.Equal ("360/5900", Stats.winPanel.playerExp.text);
+		Assert.Equal (360 / 5900f, Stats.winPanel.playerExpBar.value, 4);
+	}
+
+	[Fact]
 	public void LootItemsLaidOutInChildOrderWithChestsWithoutLottery () {
 		Battle (5).Complete (true);
 		LootFragmentUI loot = Stats.winPanel.lootFragmentUI;
@@ -89,7 +110,7 @@ public class ResultTests : TestWorld {
 	}
 
 	[Fact]
-	public void GiftBuyIsAnsweredUnpaidAndOnlyAPaidAnswerCallsSuccess () {
+	public void GiftBuyIsAnsweredUnpaidAndOnlyAPaidAnswerForItGrantsTheWeapon () {
 		Battle (1);
 		int paid = 0, closed = 0;
 		GiftControler.Instance.ShowWUQIGift (() => paid++, () => closed++);
@@ -97,8 +118,11 @@ public class ResultTests : TestWorld {
 		gift.OnBuy ();
 		Assert.Equal (0, paid);
 		Assert.Null (HudManager.Instance.GetOpenHud (HudType.LoadingMask));
-		PGIAPManager.Finish (new BuyData (), true, null);
+		PGIAPManager.Finish (new BuyData { Id = 2 }, true, null);
+		Assert.Equal (0, paid);
+		PGIAPManager.Finish (new BuyData { Id = 3 }, true, null);
 		Assert.Equal (1, paid);
+		Assert.True (Util.IsHaveWeapon (2002));
 		gift.CloseOwn ();
 		Assert.Equal (1, closed);
 	}

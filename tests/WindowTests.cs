@@ -245,8 +245,41 @@ public class WindowTests : TestWorld {
 	}
 
 	[Fact]
-	public void ShopBoxColliderIsOnOnlyWhileTheShopIsOpen () {
+	public void SoundsPlayOnceAfterTheirDelayAtTheirVolumeUnlessMutedAndMusicLoops () {
+		Engine.Step (1);
+		AudioManager.Instance.PlayMusic (AudioManager.BossFilePath, 0.5f);
+		AudioManager.PlaySound (AudioManager.ClickFilePath, 0.1f, 0.3f);
+		AudioManager.MuteFlag = true;
+		AudioManager.PlaySound (AudioManager.StarFilePath);
+		AudioSource[] sources = GameObject.Find ("AudioManager").GetComponentsInChildren<AudioSource> ();
+		Assert.Equal (2, sources.Length);
+		Assert.Equal ((Resources.Load<AudioClip> (AudioManager.ClickFilePath), 0.3f, 1.1f), Assert.Single (sources [1].plays));
+		Assert.True (sources [0].loop && sources [0].isPlaying);
+		Assert.Equal ((Resources.Load<AudioClip> (AudioManager.BossFilePath), 0.5f), (sources [0].clip, sources [0].volume));
+		AudioManager.Instance.PauseMusic (true);
+		Assert.False (sources [0].isPlaying);
+	}
+
+	[Fact]
+	public void MainTownOpensThePanelOfTheTabThatStartsActiveOrIsPressed () {
+		Window<BaseWin> (HudType.PanelMap);
 		Window<BaseWin> (HudType.PanelShop);
+		Make<MainTownManager> ("MainTown");
+		MainButton[] tabs = Tabs<MainButton> (2);
+		tabs [0].ButtonID = (int)MainButton.MainButton_Type.MapUIControler;
+		tabs [0].startsActive = true;
+		tabs [1].ButtonID = (int)MainButton.MainButton_Type.PanelShopControler;
+		Engine.Step (1 / 30f);
+		Assert.NotNull (HudManager.Instance.GetOpenHud (HudType.PanelMap));
+		tabs [1].OnClick ();
+		Assert.NotNull (HudManager.Instance.GetOpenHud (HudType.PanelShop));
+		Assert.Null (HudManager.Instance.GetOpenHud (HudType.PanelMap));
+	}
+
+	[Fact]
+	public void ShopBoxColliderIsOnOnlyWhileTheShopIsOpen () {
+		BaseWin shop = Window<BaseWin> (HudType.PanelShop);
+		Make<WeaponSimpleBoxClilider> ("Icon", shop.transform).box = shop.transform.Find ("Icon").gameObject.AddComponent<BoxCollider2D> ();
 		WeaponSimpleBoxClilider c = Make<WeaponSimpleBoxClilider> ("Box");
 		c.box = c.gameObject.AddComponent<BoxCollider2D> ();
 		bool Reenable () {
@@ -255,7 +288,7 @@ public class WindowTests : TestWorld {
 			return c.box.enabled;
 		}
 		Assert.False (Reenable ());
-		Open (HudType.PanelShop);
+		Assert.True (Open (HudType.PanelShop).GetComponentInChildren<WeaponSimpleBoxClilider> ().box.enabled);
 		Assert.True (Reenable ());
 		HudManager.Instance.CloseHud (HudType.PanelShop);
 		Assert.False (Reenable ());

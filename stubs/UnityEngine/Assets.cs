@@ -123,7 +123,10 @@ namespace UnityEngine
 		public bool loop;
 		bool paused;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; paused = false; }
+		// What the source was asked to play: each clip with its volume and the real time it starts.
+		public readonly List<(AudioClip clip, float volume, float time)> plays = new List<(AudioClip, float, float)>();
+		public void Play() => PlayDelayed(0);
+		public void PlayDelayed(float delay) { isPlaying = true; paused = false; plays.Add((clip, volume, Time.realtimeSinceStartup + delay)); }
 		public void Stop() { isPlaying = false; paused = false; }
 		public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
 		public void UnPause() { if (paused) { isPlaying = true; paused = false; } }

@@ -27,13 +27,14 @@ namespace UnityEngine
 			else if (obj is Component c && !(c is Transform) && c) c.DestroyComponent();
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
-		// Deep copy of the GameObject tree; see Cloner.
-		public static Object Instantiate(Object original)
+		// Deep copy of the GameObject tree, placed under parent (null: at the top); see Cloner.
+		public static Object Instantiate(Object original, Transform parent)
 		{
-			if (original is GameObject go) return Cloner.Copy(go, go);
-			if (original is Component c) return Cloner.Copy(c.gameObject, c);
+			if (original is GameObject go) return Cloner.Copy(go, go, parent);
+			if (original is Component c) return Cloner.Copy(c.gameObject, c, parent);
 			throw new ArgumentException("Instantiate takes a GameObject or a Component");
 		}
 	}
@@ -378,7 +379,7 @@ namespace UnityEngine
 	// Instantiate: copies the tree, then points the copies' references into the copied tree.
 	static class Cloner
 	{
-		internal static Object Copy(GameObject src, Object wanted)
+		internal static Object Copy(GameObject src, Object wanted, Transform parent)
 		{
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var root = CopyTree(src, map);
@@ -388,6 +389,8 @@ namespace UnityEngine
 			var gos = new List<GameObject>();
 			GameObject.Tree(root.transform, gos);
 			foreach (var go in gos) foreach (var c in go.components) RemapFields(c, map);
+			root.transform.mParent = parent;
+			parent?.children.Add(root.transform);
 			Engine.RefreshTree(root.transform);
 			return (Object)map[wanted];
 		}
