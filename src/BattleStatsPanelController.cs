@@ -12,8 +12,8 @@ public class BattleStatsPanelController : BaseWin {
 
 	/// <summary>
 	/// A won gold level shows the gold panel, another won level the win panel, a lost one the lose panel.
-	/// In Unity the panel's drop-down animation calls PanelDownFinish (and the lose panel's
-	/// PanelScoreIconsDown) by events; here they follow Show at once.
+	/// In Unity the panel's drop-down animation calls PanelDownFinish (and the win and lose
+	/// panels' PanelScoreIconsDown) by events; here they follow Show at once.
 	/// </summary>
 	public void Show (bool win, bool[] stars) {
 		QuestObjective_Gold gold = win ? BattleScene.Instance.quest.objectives as QuestObjective_Gold : null;
@@ -27,6 +27,7 @@ public class BattleStatsPanelController : BaseWin {
 		} else if (win) {
 			winPanel.Show (stars);
 			winPanel.PanelDownFinish ();
+			winPanel.PanelScoreIconsDown ();
 		} else {
 			losePanel.Show ();
 			losePanel.PanelScoreIconsDown ();

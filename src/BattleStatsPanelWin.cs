@@ -231,7 +231,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 
 		//水晶掉落最高星系等于当前星系时掉落概率计100%
 		if(lootWeaponFragmentProbability>0){
-			int weaponHighestStarId=Util.GetCurMaxStarID(true,reward.LootWeaponFragment);
+			int weaponHighestStarId=Util.GetCurMaxStarID(true,FragmentUtils.GetFragmentBaseID(reward.LootWeaponFragment));
 			int stardLevel=Util.GetLevel(weaponHighestStarId);
 			if(stardLevel==1){
 				lootWeaponFragmentProbability=1;

@@ -156,6 +156,16 @@ public class ResultTests : TestWorld {
 	}
 
 	[Fact]
+	public void AReplayDropsTheFragmentOfAnOwnedStarOneWeaponForSure () {
+		// Both rolls of this seed are above the fragment's 0.4.
+		Random.InitState (0);
+		GameRunningData.Instance.CurrLevel = 4;
+		GameRunningData.Instance.WeaponStars ["2003"] = 1;
+		Battle (4).Complete (true);
+		Assert.Equal (1, GameRunningData.Instance.Fragments ["20031"]);
+	}
+
+	[Fact]
 	public void SurviveStarIsForLastingTheLevelsSecondsWhateverTheLife () {
 		BattleScene scene = Battle (20003);
 		scene.hero.life = 0.1f;
@@ -241,7 +251,8 @@ public class ResultTests : TestWorld {
 		loading._uislider = Make<UISlider> ("Bar", loading.transform);
 		loading.loadingPic = Child (loading.transform, "Pic");
 		RegisterMask ();
-		Engine.RegisterPrefab ("Prefab/WeaponIcon/2002", Make<Weapon_Hero> ("WeaponIcon").gameObject);
+		foreach (string id in new[] { "2002", "2003" })
+			Engine.RegisterPrefab ("Prefab/WeaponIcon/" + id, Make<Weapon_Hero> ("WeaponIcon").gameObject);
 		GameRunningData.Instance.LevelId = levelId;
 		GameRunningData.Instance.BattleHero.Weapons.Add (new BattleWeapon { WeaponId = 2001 });
 		BattleScene scene = Make<BattleScene> ("Battle");
