@@ -189,6 +189,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 		coinLabel.text = (finalGold - baseRewardGold) + "";
 		scoreTarget3.text = (finalGold - baseRewardGold) + "";
 		_uislider.value = (float)(finalGold - baseRewardGold) / (float)maxGold;
+		Show_Gold = finalGold - baseRewardGold;
 		yield return new WaitForSeconds(1f);
 
 		showNum = 30;

@@ -72,9 +72,8 @@ public class BattleStatsPanelWin : MonoBehaviour {
 	public void Show(bool[] _scores) {
     this.newHardLevelFlag = false;
 		scores = _scores;
+		score = 0;
 		foreach (bool passed in _scores) {
-			// score is not reset here; it accumulates across repeated Show calls on the same
-			// instance.
 			score += passed?1:0;
 		}
 		levelData = BattleScene.Instance.levelData;
@@ -266,6 +265,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		}
 
     //幸运抽奖
+    this.mLootLotteryAmount = 0;
     if (reward.LootLotteryAmount > 0 && UnityEngine.Random.value < reward.LootLotteryProbability) {
       this.mLootLotteryAmount = reward.LootLotteryAmount;
     }
@@ -385,8 +385,8 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		int showNum = 30;
 		float Show_BaseRewardGold = 0f;
 		float Show_BaseRewardExp = 0f;
-		// Integer division truncates; the labels are snapped to exact values after the loop, but
-		// mExpTemp keeps the shortfall.
+		// Integer division truncates; after the loop the labels are snapped to exact values and
+		// mExpTemp gets the remainder.
 		float BaseRewardGoldRatio = baseRewardGold / showNum;
 		float BaseRewardExpRatio = baseRewardExperience / showNum;
 		while (showNum > 0) {
@@ -402,6 +402,8 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		}
 		coinLabel.text = baseRewardGold + "";
 		expLabel.text = baseRewardExperience + "";
+		mExpTemp += baseRewardExperience % 30;
+		SetExpUI();
 
 		yield return new WaitForSeconds(0.6f);
 

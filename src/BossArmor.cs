@@ -103,6 +103,7 @@ public class BossArmor : MonoBehaviour {
 		// changeFlag 1 means the bar is falling and -1 rising; the step and the end test are both
 		// multiplied by it.
 		changeFlag = _lifeScaleTemp >= _lifeScale ? 1 : -1;
+		StopAllCoroutines ();
 		StartCoroutine (AnimlifeUI ());
 	}
 	/// <summary>
@@ -165,6 +166,7 @@ public class BossArmor : MonoBehaviour {
 		}
 		
 		if (_splitNum >= 2) {
+			lifeSplitCount.gameObject.SetActive(true);
 			lifeSplitCount.text="x"+curNum;
 		} else {
 			lifeSplitCount.gameObject.SetActive(false);

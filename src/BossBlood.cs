@@ -123,6 +123,7 @@ public class BossBlood : LifeBar {
 		}
 		isChanging = true;
 		changeFlag = _lifeScaleTemp >= _lifeScale ? 1 : -1;
+		StopAllCoroutines ();
 		// Gold quests draw one slider with three crown stages instead of segments.
 		if (BattleScene.Instance.quest.objectives is QuestObjective_Gold) {
 			StartCoroutine (AnimlifeUI_GoldQuesst ());
@@ -188,6 +189,7 @@ public class BossBlood : LifeBar {
 		}
 		
 		if (_splitNum >= 2) {
+			lifeSplitCount.gameObject.SetActive(true);
 			lifeSplitCount.text="x"+curNum;
 		} else {
 			lifeSplitCount.gameObject.SetActive(false);

@@ -113,7 +113,7 @@ public class GuideUIControler : BaseWin {
 					}
 				}
 			}else{
-				if( BattleScene.Instance.levelData.Id == 0  && !string.IsNullOrEmpty(currGuide.SimInput) && "Horizontal".Contains(currGuide.SimInput) ){
+				if( BattleScene.Instance.levelData.Id == 0  && !string.IsNullOrEmpty(currGuide.SimInput) && currGuide.SimInput.Contains("Horizontal") ){
 					//移动遥感指引时，增加到达关卡终点出现GO按钮
 					Broadcast. BroadcastMsg.Instance.Broadcast( MSG_HUD.SHOW_GO.ToString());
 				}
@@ -192,6 +192,7 @@ public class GuideUIControler : BaseWin {
 
 		// A skip passes isSkip so delayed steps show at once; otherwise Show runs after
 		// StartDelayTime with a near-transparent background in the meantime.
+		CancelInvoke("Show");
 		if (currGuide.StartDelayTime > 0 && !isSkip) {
 			Bg.color = new Color(1, 1, 1, 0.04f);
 			GirlSay.SetChildActive(string.Empty);
@@ -628,7 +629,7 @@ public class GuideUIControler : BaseWin {
 				}
 				foreach (var item in partners) {
 				if (item != null && !item.Dying && item.gameObject.activeSelf) {
-					var battleGuide = hero.gameObject.AddComponent<CharacterBattleGuide>();
+					var battleGuide = item.gameObject.AddComponent<CharacterBattleGuide>();
 					characterBattleGuides.Add(battleGuide);
 					battleGuide.GuideMode_Enable(item);
 				}
@@ -715,7 +716,7 @@ public class GuideUIControler : BaseWin {
 			var blackTransitions_Flag = false;
 			string[] buttons = nextGuide.CopyButton.Split(new char[]{','});
 			foreach (var item in buttons) {
-				if(!string.IsNullOrEmpty(item) && !item.StartsWith("Prefab")){
+				if(!string.IsNullOrEmpty(item) && !item.StartsWith("Prefab") && !item.Contains("BlackTransitions")){
 					huntButton_Flag = true;
 				}else if(item.Contains("BlackTransitions")){
 					blackTransitions_Flag = true;

@@ -82,12 +82,13 @@ public class HudBase : MonoBehaviour
 
     public virtual void Open(bool playAnim)
     {
-        // A pending close is finished at once by forcing its countdown to expire, so its hide runs
-        // before the window is shown again.
+        // A pending close is finished at once: its tweens stop and the window is hidden, not
+        // destroyed, before it is shown again.
         if (closeTweenTime >= 0)
         {
-            closeTweenTime = 0;
-            Update();
+            closeTweenTime = -1;
+            GetComponent<PlayAllTweenerWhenEnable>().StopAllTween();
+            gameObject.SetActive(false);
         }
 
         gameObject.SetActive(true);
@@ -166,7 +167,7 @@ public class HudBase : MonoBehaviour
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return (int)HudType;
     }
 
 }

@@ -22,8 +22,8 @@ public class Loading : BaseWin
     private void Awake()
     {
         _uislider.value = 0;
-        // A huge countdown stands for "no timeout yet"; ApplicationLoadLevel sets the real budget
-        // of 5 seconds.
+        // A huge countdown stands for "no timeout yet"; the scene load sets the real budget of 5
+        // seconds.
         currentShowTime = 1000000;
 		mChangeTipTimeTemp = mChangeTipTime;
 		// Shows one of the first three children of loadingPic at random; Random.Range with ints
@@ -54,9 +54,6 @@ public class Loading : BaseWin
     /// </summary>
     public void ApplicationLoadLevel(SceneName sceneName)
     {
-        // Gives the async scene load about 5 seconds of real time before the wait loop gives up
-        // and fills the bar anyway.
-        currentShowTime = 5;
         AudioManager.Instance.PauseMusic(true);
         AudioManager.MuteFlag = true;
 		loadingAnimLable.text = "TIPS:" + GlobalText.TipsText;
@@ -158,6 +155,9 @@ public class Loading : BaseWin
         int toProgress = loadPercent;
 
         // start loading
+        // Gives the async scene load about 5 seconds of real time before the wait loop gives up
+        // and fills the bar anyway.
+        currentShowTime = 5;
         AsyncOperation op = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName.ToString());
         // Holding activation keeps the loading screen up; Unity stops reporting progress at 0.9
         // until activation is allowed.
@@ -172,7 +172,7 @@ public class Loading : BaseWin
                 currentShowTime = 1000000;
                 break;
             }
-            toProgress = (int)(op.progress * 100);
+            toProgress = loadPercent + (int)(op.progress * (100 - loadPercent));
             // The bar only moves forward one percent per frame, so jumps in op.progress show as a
             // smooth fill.
             while (displayProgress < toProgress)
@@ -263,6 +263,7 @@ public class Loading : BaseWin
                             AddDestroyPrefabPath(DataManager.GetBaseWeaponData(weapon.WeaponId).BulletPrefab);
                             AddDestroyPrefabPath(DataManager.GetBaseWeaponData(weapon.WeaponId).BulletLinePrefab);
                             AddDestroyPrefabPath(DataManager.GetBaseWeaponData(weapon.WeaponId).FirePrefabNamePath);
+                            AddDestroyPrefabPath(DataManager.GetBaseWeaponData(weapon.WeaponId).BreakFirePrefabNamePath);
                         }
                     }
                 }

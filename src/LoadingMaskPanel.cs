@@ -8,6 +8,13 @@ using Broadcast;
 public class LoadingMaskPanel : BaseWin
 {
     float currentShowTime;
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+        currentShowTime = 0;
+    }
+
     public void Show(string which = "1")
     {
         // "which" names the child to show, with "1" as the default.
@@ -43,9 +50,8 @@ public class LoadingMaskPanel : BaseWin
     private void Update()
     {
         currentShowTime += RealTime.deltaTime;
-        // The timeout is 6000 seconds of real time, not 6. The counter is never reset when the
-        // overlay is shown again.
-        if (currentShowTime > 6000.0f)
+        // The timeout is 6 seconds of real time, counted from when the overlay is shown.
+        if (currentShowTime > 6.0f)
         {
             currentShowTime = 0;
             CloseOwn();

@@ -232,7 +232,9 @@ public class BattleTests : TestWorld {
 	[Fact]
 	public void BossBloodFallsSegmentBySegmentAndHidesAtZero () {
 		BossBlood blood = Battle (3, 2001)._bossBlood;
+		blood.ShowBossBlood ();
 		blood.ShowBossBlood (DataManager.Zombies.GetObject (3002));
+		Assert.True (blood.lifeSplitCount.gameObject.activeSelf);
 		Assert.Equal ("x3", blood.lifeSplitCount.text);
 		Assert.Equal ("屠夫", blood.bossName.text);
 		Assert.True (blood.AttributeRestraint.Find ("2").gameObject.activeSelf);

@@ -126,6 +126,16 @@ public class GuideTests : TestWorld {
 	}
 
 	[Fact]
+	public void AStepEndedBeforeItsDelayDoesNotShowALaterStepAgain () {
+		Open (2);
+		guide.ShowGuideOver ();
+		guide.CopyButton.Find ("RollButton").GetComponent<UIButton> ().OnClick ();
+		Run (1.1f);
+		guide.OnClick ();
+		Assert.Null (guide.currGuide);
+	}
+
+	[Fact]
 	public void SpaceEndsOneStepPerPress () {
 		Open (30);
 		for (int i = 1; i <= 2; i++) {

@@ -95,6 +95,24 @@ public class ResultTests : TestWorld {
 	}
 
 	[Fact]
+	public void TheExpBarEndsAtTheSavedExperienceWhenTheRewardIsNoMultipleOfThirty () {
+		Battle (5).Complete (true);
+		Run (3);
+		Assert.Equal ("50/100", Stats.winPanel.playerExp.text);
+		Assert.Equal (0.5f, Stats.winPanel.playerExpBar.value);
+	}
+
+	[Fact]
+	public void ASecondWinOnTheSamePanelGrantsNoLotteryOfTheFirst () {
+		BattleScene scene = Battle (5);
+		scene.Complete (true);
+		Assert.Equal (1, GameRunningData.Instance.Lottery);
+		scene.levelData = DataManager.Levels.GetObject (1);
+		scene.Complete (true);
+		Assert.Equal (1, GameRunningData.Instance.Lottery);
+	}
+
+	[Fact]
 	public void LootItemsLaidOutInChildOrderWithChestsWithoutLottery () {
 		Battle (5).Complete (true);
 		LootFragmentUI loot = Stats.winPanel.lootFragmentUI;

@@ -128,15 +128,20 @@ public class WindowTests : TestWorld {
 		Assert.Equal (maskCloses, HudManager.Instance.GetOpenHud (type) == null);
 	}
 
-	[Theory]
-	[InlineData (HudDestroyType.Hide)]
-	[InlineData (HudDestroyType.Destroy)]
-	public void CloseTweensEndTheWindowAfterOneRealSecond (HudDestroyType destroyType) {
+	/// <summary>Registers the shop window with a close tween and opens it.</summary>
+	static HudBase ShopWithCloseTween (HudDestroyType destroyType) {
 		HudBase prefab = Window<BaseWin> (HudType.PanelShop).transform.parent.GetComponent<HudBase> ();
 		prefab.HudDestroyType = destroyType;
 		prefab.gameObject.AddComponent<PlayAllTweenerWhenEnable> ();
 		Make<TweenScale> ("CloseTween", prefab.transform).tweenGroup = 1;
-		HudBase hud = Open (HudType.PanelShop);
+		return Open (HudType.PanelShop);
+	}
+
+	[Theory]
+	[InlineData (HudDestroyType.Hide)]
+	[InlineData (HudDestroyType.Destroy)]
+	public void CloseTweensEndTheWindowAfterOneRealSecond (HudDestroyType destroyType) {
+		HudBase hud = ShopWithCloseTween (destroyType);
 		Time.timeScale = 0;
 		HudManager.Instance.CloseHud (HudType.PanelShop);
 		Run (0.9f);
@@ -144,6 +149,26 @@ public class WindowTests : TestWorld {
 		Run (0.2f);
 		Assert.Null (HudManager.Instance.GetOpenHud (HudType.PanelShop));
 		Assert.Equal (destroyType == HudDestroyType.Hide, hud != null);
+	}
+
+	[Fact]
+	public void ReopeningADestroyWindowWhileItClosesKeepsItOpen () {
+		HudBase hud = ShopWithCloseTween (HudDestroyType.Destroy);
+		HudManager.Instance.CloseHud (HudType.PanelShop);
+		Run (0.5f);
+		Assert.Same (hud, Open (HudType.PanelShop));
+		Run (2);
+		Assert.Same (hud, HudManager.Instance.GetOpenHud (HudType.PanelShop));
+	}
+
+	[Fact]
+	public void TheWaitingOverlayClosesItselfAfterSixSeconds () {
+		Window<LoadingMaskPanel> (HudType.LoadingMask);
+		Open (HudType.LoadingMask);
+		Run (5.5f);
+		Assert.NotNull (HudManager.Instance.GetOpenHud (HudType.LoadingMask));
+		Run (1);
+		Assert.Null (HudManager.Instance.GetOpenHud (HudType.LoadingMask));
 	}
 
 	[Fact]
