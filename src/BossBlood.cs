@@ -230,12 +230,12 @@ public class BossBlood : LifeBar {
 
 			if (lastQuestGoldStage != curlifeStage) {
 				lastQuestGoldStage = curlifeStage;
-				Transform gox = questGoldStage.transform.FindChild (lastQuestGoldStage.ToString());
-				if (gox != null) {
-					gox.GetComponent<TweenScale>().enabled = true;
-					gox.GetComponent<TweenScale>().ResetToBeginning();
-					gox.GetComponent<TweenAlpha>().enabled = true;
-					gox.GetComponent<TweenAlpha>().ResetToBeginning();
+				Transform crown = questGoldStage.transform.FindChild (lastQuestGoldStage.ToString());
+				if (crown != null) {
+					crown.GetComponent<TweenScale>().enabled = true;
+					crown.GetComponent<TweenScale>().ResetToBeginning();
+					crown.GetComponent<TweenAlpha>().enabled = true;
+					crown.GetComponent<TweenAlpha>().ResetToBeginning();
 				}
 			}
 			// Stage 1 uses threeBlood entry 2 and stage 3 entry 0, so the sprite changes with the

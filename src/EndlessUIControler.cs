@@ -244,9 +244,9 @@ public class EndlessUIControler : ServerBaseWin
 
     public void RefreshTabPrompt()
     {
-        int aa = RankControler.GetAllAchievementDataShouldShow(myRankBean).Count;
+        int gloryCount = RankControler.GetAllAchievementDataShouldShow(myRankBean).Count;
 
-        gloryPrompt.SetActive((aa > 0));
+        gloryPrompt.SetActive(gloryCount > 0);
         dailyPrompt.SetActive(false);
     }
 

@@ -541,19 +541,19 @@ public class GuideUIControler : BaseWin {
 			Character character = null;
 			if (!guideCharacterData.IsHero) {
 				ZombieData zombieData = DataManager.Zombies.GetObject(guideCharacterData.CharacterId);
-				var gebj = PoolManager.Instance.BorrowResource(zombieData.PrefabPath);
-				character = gebj.GetComponent<Character>();
+				var characterObject = PoolManager.Instance.BorrowResource(zombieData.PrefabPath);
+				character = characterObject.GetComponent<Character>();
 				if (character != null && character is Zombie) {
 					((Character)character).id = zombieData.Id;
 					((Zombie)character).attackMode = ZombieAttackMode.Attacking;
 					character.Init(PoolManager.Instance._resourcePool[zombieData.PrefabPath]);
 					character.Flipped = guideCharacterData.Flipped;
 				}
-				spawnRoot = gebj.transform;
+				spawnRoot = characterObject.transform;
 			} else {
 				HeroData heroData = DataManager.GetBaseHeroData(guideCharacterData.CharacterId);
-				var gebj = PoolManager.Instance.BorrowResource(heroData.PrefabPath);
-				character = gebj.GetComponent<Character>();
+				var characterObject = PoolManager.Instance.BorrowResource(heroData.PrefabPath);
+				character = characterObject.GetComponent<Character>();
 
 				BattleWeapon bw = null;
 				bool isHaveWeapon = false;
@@ -588,7 +588,7 @@ public class GuideUIControler : BaseWin {
 						hero.UpdateWeapon(null);
 					}
 				}
-				spawnRoot = gebj.transform;
+				spawnRoot = characterObject.transform;
 				character.Flipped = guideCharacterData.Flipped;
 			}
 			character.lifeBar.gameObject.SetActive(false);
