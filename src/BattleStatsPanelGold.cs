@@ -76,7 +76,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 			finalGold = gold * 1 + baseRewardGold;
 			break;
 		case 1:
-			finalGold = (int)((float)gold * 1.5f + baseRewardGold);
+			finalGold = (int)(gold * 1.5f + baseRewardGold);
 			break;
 		case 2:
 			finalGold = gold * 2 + baseRewardGold;
@@ -86,7 +86,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 			break;
 		}
 		// Caps the payout at the level's Gold, which also serves as the slider's full value.
-		finalGold = (int)Mathf.Clamp(finalGold,0,rewardData.Gold);
+		finalGold = Mathf.Clamp(finalGold,0,rewardData.Gold);
 
 		//存信息
 		Dictionary<int,int> goldLevelIntoInfo = GameRunningData.Load<Dictionary<int, int>> (Pref_Key.GoldLevel_Record.ToString());
@@ -143,7 +143,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 		_uislider.gameObject.SetActive (true);
 
 		int showNum = 30;
-		float Show_GoldScore = (float)goldscore;
+		float Show_GoldScore = goldscore;
 		float Show_Gold = 0f;
 		// Integer division happens before the float conversion, so 95 / 30 yields 3 per step and
 		// the counter stops short; line 140 forces it to zero.
@@ -188,7 +188,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 		}
 		coinLabel.text = (finalGold - baseRewardGold) + "";
 		scoreTarget3.text = (finalGold - baseRewardGold) + "";
-		_uislider.value = (float)(finalGold - baseRewardGold) / (float)maxGold;
+		_uislider.value = (float)(finalGold - baseRewardGold) / maxGold;
 		Show_Gold = finalGold - baseRewardGold;
 		yield return new WaitForSeconds(1f);
 
@@ -205,7 +205,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 		}
 		coinLabel.text = finalGold + "";
 		scoreTarget3.text = finalGold + "";
-		_uislider.value = (float)finalGold / (float)maxGold;
+		_uislider.value = (float)finalGold / maxGold;
 		yield return new WaitForSeconds(1f);
 
 		// Hands control back to the controller once the animation has finished.

@@ -376,7 +376,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 				}
 			}
 		}
-		playerExp.text = string.Format(GlobalText.LevelText,new object[]{(float)mExpTemp,(float)mUpgradeExpTemp});
+		playerExp.text = string.Format(GlobalText.LevelText,new object[]{mExpTemp,mUpgradeExpTemp});
 		playerLevel.text = mLevelTemp.ToString();
 		playerExpBar.value = mExpTemp / mUpgradeExpTemp;
 	}
@@ -431,7 +431,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 
 			playerExp.text = string.Format(GlobalText.LevelText,new object[]{(float)mCurPlayerExp,(float)mCurUpgradeExp});
 			playerLevel.text = mCurPlayerLevel.ToString();
-			playerExpBar.value = (float)mCurPlayerExp/(float)mCurUpgradeExp;
+			playerExpBar.value = (float)mCurPlayerExp/mCurUpgradeExp;
 			
 			yield return new WaitForSeconds(0.6f);	
 		}

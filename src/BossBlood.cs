@@ -214,7 +214,7 @@ public class BossBlood : LifeBar {
 					isChanging = false;
 				}
 			}
-			float currSpliteScale = _lifeScaleTemp / 1;
+			float currSpliteScale = _lifeScaleTemp;
 			uislider.value = currSpliteScale;
 			//头冠图片的改变
 			int curlifeStage = 1;

@@ -100,7 +100,7 @@ public class EndlessUIControler : ServerBaseWin
 
             foreach (PlayerNameData player in DataManager.PlayerNames.Objects)
             {
-                if (player.Type == ((int)PlayerNameDataType.First))
+                if (player.Type == (int)PlayerNameDataType.First)
                 {
                     playerNameList.Add(player);
                 }

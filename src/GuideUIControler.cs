@@ -544,7 +544,7 @@ public class GuideUIControler : BaseWin {
 				var characterObject = PoolManager.Instance.BorrowResource(zombieData.PrefabPath);
 				character = characterObject.GetComponent<Character>();
 				if (character != null && character is Zombie) {
-					((Character)character).id = zombieData.Id;
+					character.id = zombieData.Id;
 					((Zombie)character).attackMode = ZombieAttackMode.Attacking;
 					character.Init(PoolManager.Instance._resourcePool[zombieData.PrefabPath]);
 					character.Flipped = guideCharacterData.Flipped;

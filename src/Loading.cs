@@ -127,7 +127,7 @@ public class Loading : BaseWin
             GameObject prefab = Resources.Load<GameObject>(path);
             // Only the dontDestroy list is checked here; a prefab can still sit in both lists if
             // it was queued as destroyable first.
-            if (!(PoolManager.Instance.dontDestroyPrefab.Contains(prefab)))
+            if (!PoolManager.Instance.dontDestroyPrefab.Contains(prefab))
             {
                 PoolManager.Instance.dontDestroyPrefab.Add(prefab);
             }
@@ -231,8 +231,8 @@ public class Loading : BaseWin
         if (sceneName == SceneName.Battle)
         {
             //英雄
-            AddDestroyPrefabPath(DataManager.GetBaseHeroData((GameRunningData.Instance.BattleHero.HeroId)).PrefabPath);
-            AddDestroyPrefabPath(DataManager.GetBaseHeroData((GameRunningData.Instance.BattleHero.HeroId)).PrefabHeadPath);
+            AddDestroyPrefabPath(DataManager.GetBaseHeroData(GameRunningData.Instance.BattleHero.HeroId).PrefabPath);
+            AddDestroyPrefabPath(DataManager.GetBaseHeroData(GameRunningData.Instance.BattleHero.HeroId).PrefabHeadPath);
             //武器自己的
             for (int i = 0; i < GameRunningData.Instance.BattleHero.Weapons.Count; i++)
             {
@@ -252,8 +252,8 @@ public class Loading : BaseWin
                 BattleHeroData heroData = GameRunningData.Instance.BattleAllPartners[i];
                 if (heroData != null && heroData.EquipIndex != -1)
                 {
-                    AddDestroyPrefabPath(DataManager.GetBaseHeroData((heroData.HeroId)).PrefabPath);
-                    AddDestroyPrefabPath(DataManager.GetBaseHeroData((heroData.HeroId)).PrefabHeadPath);
+                    AddDestroyPrefabPath(DataManager.GetBaseHeroData(heroData.HeroId).PrefabPath);
+                    AddDestroyPrefabPath(DataManager.GetBaseHeroData(heroData.HeroId).PrefabHeadPath);
                     for (int j = 0; j < heroData.Weapons.Count; j++)
                     {
                         BattleWeapon weapon = heroData.Weapons[j];
@@ -406,7 +406,7 @@ public class Loading : BaseWin
                             else
                             {
                                 //英雄
-                                HeroData hero = DataManager.GetBaseHeroData((guideCharacter.CharacterId));
+                                HeroData hero = DataManager.GetBaseHeroData(guideCharacter.CharacterId);
                                 AddDestroyPrefabPath(hero.PrefabPath);
                             }
                         }
