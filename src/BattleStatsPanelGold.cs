@@ -46,7 +46,6 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 			GameRunningData.SaveData(Pref_Key.TJLCoolDownTime.ToString()+tjlType,DateTimeExtension.currenttimemillis(ServerTime.Instance.GetTime()) / 1000);
 		}
 		LevelRewardData rewardData = null;
-		rewardData = null;
 		foreach (LevelRewardData data in DataManager.LevelRewads.Objects) {
 			if (data.LevelId == levelData.Id) {
 				rewardData = data;

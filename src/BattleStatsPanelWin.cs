@@ -96,7 +96,6 @@ public class BattleStatsPanelWin : MonoBehaviour {
 
 		if(levelData.Type == 2)
 		{
-			rewardData = null;
 			foreach (LevelRewardData data in DataManager.LevelRewads.Objects) {
 				if (data.LevelId == levelData.Id) {
 					rewardData = data;
@@ -106,7 +105,6 @@ public class BattleStatsPanelWin : MonoBehaviour {
 			
 		}
     else {
-      rewardData = null;
       foreach (LevelRewardData data in DataManager.LevelRewads.Objects) {
         if (data.LevelId == levelData.Id) {
           rewardData = data;
@@ -156,9 +154,8 @@ public class BattleStatsPanelWin : MonoBehaviour {
         this.newHardLevelFlag = true;
       }
 			
-			bool[] prevScores = new bool[3];
-			// Stars merge with OR, so a worse run never loses earlier stars. The freshly allocated
-			// prevScores is replaced by TryGetValue.
+			bool[] prevScores;
+			// Stars merge with OR, so a worse run never loses earlier stars.
 			if (GameRunningData.Instance.LevelScore.TryGetValue(levelData.Id, out prevScores)) {
 				bool[] finalScore = new bool[3];
 				for (int i = 0; i < 3; i++) {
@@ -185,7 +182,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
         this.newHardLevelFlag = true;
       }
 
-      bool[] prevScores = new bool[3];
+      bool[] prevScores;
       if (GameRunningData.Instance.LevelScore.TryGetValue(levelData.Id, out prevScores)) {
         bool[] finalScore = new bool[3];
         for (int i = 0; i < 3; i++) {

@@ -486,8 +486,7 @@ public class GuideUIControler : BaseWin {
 			bt = NGUITools.AddMissingComponent<UIButton>(copy.gameObject);
 		}
 		if (bt != null) {
-			List<EventDelegate> onClick = bt.onClick;
-			EventDelegate.Add(onClick, new EventDelegate(this, "ShowGuideOver"));
+			EventDelegate.Add(bt.onClick, new EventDelegate(this, "ShowGuideOver"));
 		}
 		ArrowT = copy;
 	}
@@ -706,11 +705,9 @@ public class GuideUIControler : BaseWin {
 		if (GuideWhich < currZoneGuides.Count - 1 ) {
 			Broadcast. BroadcastMsg.Instance.Broadcast( MSG_HUD.GUIDE_SKIP.ToString());
 		}
-		int whileNum = 0;
 		// Skipping moves through the remaining steps until one needs a real button, which is still
 		// shown so the player must press it.
 		while (GuideWhich < currZoneGuides.Count - 1 ) {////新手第5个副本跳过的特殊处理，需要刨除需要按按钮的，在进相机指引前的跳过
-			whileNum++;
 			var nextGuide = currZoneGuides[GuideWhich + 1];
 			var huntButton_Flag = false;
 			var blackTransitions_Flag = false;

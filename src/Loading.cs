@@ -302,8 +302,7 @@ public class Loading : BaseWin
                     AddDestroySoundPath(zombie.HurtSoundPath);
                     if (!string.IsNullOrEmpty(zombie.BulletPath))
                     {
-                        string bulletPath = zombie.BulletPath;
-                        AddDestroyPrefabPath(bulletPath);
+                        AddDestroyPrefabPath(zombie.BulletPath);
                     }
                     // This is a substring test on StateId, so any ID holding "14", such as "140",
                     // also matches; state 14's Param1 is read as the ID of a second zombie whose

@@ -92,36 +92,31 @@ public class SimpleDialog : BaseWin
 
     private void ShowGold(int size)
     {
-        Transform child = null;
-        child = Show("Gold");
+        Transform child = Show("Gold");
         child.GetComponent<UILabel>().text = "x" + size;
     }
 
     private void ShowGem(int size)
     {
-        Transform child = null;
-        child = Show("Gem");
+        Transform child = Show("Gem");
         child.GetComponent<UILabel>().text = "x" + size;
     }
 
     private void ShowLottery(int size)
     {
-        Transform child = null;
-        child = Show("Lottery");
+        Transform child = Show("Lottery");
         child.GetComponent<UILabel>().text = "x" + size;
     }
 
     private void ShowEndlessGold(int size)
     {
-        Transform child = null;
-        child = Show("EndLessGold");
+        Transform child = Show("EndLessGold");
         child.GetComponent<UILabel>().text = "x" + size;
     }
 
     private void ShowCharacterFragment(int size, int heroID)
     {
-        Transform child = null;
-        child = Show("CharacterFragment");
+        Transform child = Show("CharacterFragment");
         child.GetComponent<UILabel>().text = "x" + size;
         for (int i = 0; i < child.childCount; ++i)
         {
@@ -147,8 +142,7 @@ public class SimpleDialog : BaseWin
 
     private void ShowWeaponFragment(int size, int weaponID)
     {
-        Transform child = null;
-        child = Show("WeaponFragment");
+        Transform child = Show("WeaponFragment");
         child.GetComponent<UILabel>().text = "x" + size;
         for (int i = 0; i < child.childCount; ++i)
         {
