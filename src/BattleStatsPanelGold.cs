@@ -145,7 +145,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin {
 		float Show_GoldScore = goldscore;
 		float Show_Gold = 0f;
 		// Integer division happens before the float conversion, so 95 / 30 yields 3 per step and
-		// the counter stops short; line 140 forces it to zero.
+		// the counter stops short; the line after the loop forces it to zero.
 		float GoldScoreRatio = -goldscore / showNum;
 		float FinalGoldRatio = gold / showNum;
 		while (showNum > 0) {

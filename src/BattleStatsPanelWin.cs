@@ -61,7 +61,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		scoreIcons.SetChildActive(string.Empty);
 		coinLabel.text = "0";
 		expLabel.text = "0";
-		mPreUpgradeExp = DataManager.PlayerUpgrades.GetObject (mPrePlayerLevel >= 60 ? 59 : mPrePlayerLevel).Experience;
+		mPreUpgradeExp = DataManager.PlayerUpgrades.GetObject (mPrePlayerLevel >= Util.MaxPlayerLevel ? 59 : mPrePlayerLevel).Experience;
 		mUpgradeExpTemp = mPreUpgradeExp;
 		playerExp.text = string.Format(GlobalText.LevelText, mPrePlayerExp, mPreUpgradeExp);
 		playerLevel.text = mPrePlayerLevel.ToString();
@@ -123,7 +123,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 
 		PlayerUpgradesData upgradeData;
 		// Upgrade data stops at 59, so levels 60 and above reuse the last threshold.
-		if (mPrePlayerLevel >= 60) {
+		if (mPrePlayerLevel >= Util.MaxPlayerLevel) {
 			upgradeData = DataManager.PlayerUpgrades.GetObject (59);
 		} else {
 			upgradeData = DataManager.PlayerUpgrades.GetObject (mPrePlayerLevel);
@@ -139,7 +139,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		mCurPlayerExp = GameRunningData.LoadData(Pref_Key.Player_Experience.ToString(), 0);
 		mCurPlayerLevel = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1);
 		PlayerUpgradesData upgradeDataNew;
-		if (mCurPlayerLevel >= 60) {
+		if (mCurPlayerLevel >= Util.MaxPlayerLevel) {
 			upgradeDataNew = DataManager.PlayerUpgrades.GetObject (59);
 		} else {
 			upgradeDataNew = DataManager.PlayerUpgrades.GetObject (mCurPlayerLevel);
@@ -360,7 +360,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 	/// </summary>
 	private void SetExpUI(){
 		PlayerUpgradesData upgradeData = null;
-		if (mLevelTemp >= 60) {
+		if (mLevelTemp >= Util.MaxPlayerLevel) {
 			//经验满级
 		} else {
       upgradeData = DataManager.PlayerUpgrades.GetObject(mLevelTemp);
@@ -368,7 +368,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 			if (mExpTemp >= upgradeData.Experience) {
 				mLevelTemp++;
 				mExpTemp -= upgradeData.Experience;
-				if (mLevelTemp < 60) {
+				if (mLevelTemp < Util.MaxPlayerLevel) {
 					mUpgradeExpTemp = DataManager.PlayerUpgrades.GetObject (mLevelTemp).Experience;
 				}
 			}

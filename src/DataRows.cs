@@ -2,7 +2,7 @@
 
 public class LevelData {
 	public int Id;
-	/// <summary>1 normal, 2 gold (training), 3 hard; see GlobalEnum.LevelType.</summary>
+	/// <summary>1 normal, 2 gold (training), 3 hard; see Game.LevelType.</summary>
 	public int Type;
 	public int StreetId;
 	public string ZoneId_Index;
