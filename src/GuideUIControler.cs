@@ -713,10 +713,10 @@ public class GuideUIControler : BaseWin {
 			var blackTransitions_Flag = false;
 			string[] buttons = nextGuide.CopyButton.Split(new char[]{','});
 			foreach (var item in buttons) {
-				if(!string.IsNullOrEmpty(item) && !item.StartsWith("Prefab") && !item.Contains("BlackTransitions")){
-					huntButton_Flag = true;
-				}else if(item.Contains("BlackTransitions")){
+				if(item.Contains("BlackTransitions")){
 					blackTransitions_Flag = true;
+				}else if(!string.IsNullOrEmpty(item) && !item.StartsWith("Prefab")){
+					huntButton_Flag = true;
 				}
 			}
 			// Time is set back to normal before each skipped step because a skipped step may have
